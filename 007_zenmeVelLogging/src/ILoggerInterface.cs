@@ -23,7 +23,7 @@ namespace zenmeVel.Logging
         /// <summary>
         /// Subscribes this logger to the given logger's events at the threshold and above.
         /// </summary>
-        void HookInLogger(ILoggerInterface logger, Level threshold);
+        void HookInLogger(ILoggerInterface logger, Level threshold = Level.Info);
 
         Guid Id { get; }
 

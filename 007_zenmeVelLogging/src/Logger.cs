@@ -144,7 +144,7 @@ namespace zenmeVel.Logging
         /// Makes this logger receive the given logger's messages at the threshold and above, e.g.
         /// Warning hooks Warning, Error and Fatal; None hooks nothing because it sorts after Fatal.
         /// </summary>
-        public void HookInLogger(ILoggerInterface logger, Level threshold)
+        public void HookInLogger(ILoggerInterface logger, Level threshold = Level.Info)
         {
             if (threshold <= Level.Info)
                 logger.InfoLogger += new Log(logger_InfoLogger);

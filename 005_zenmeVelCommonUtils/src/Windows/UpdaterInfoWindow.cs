@@ -1,6 +1,5 @@
 using System;
 using System.Reflection;
-using zenmeVel.CommonUtils.Net.Web.Services;
 using System.Windows.Forms;
 using zenmeVel.CommonUtils.SOAPClients;
 
