@@ -70,7 +70,7 @@ namespace zenmeVel.Modules.Access.Controls
             this.file.Text = this.server.File;
             // Index 0 means MDB and index 1 means ACCDB. GetServer and browseButton_Click use the
             // same mapping, so the combo items must keep this order.
-            if (this.server.CurrentAccessFormat == Server.AccessFormat.MDB)
+            if (this.server.CurrentAccessFormat == Server.AccessFormat.Access2000)
                 this.accessFormatComboBox.SelectedIndex = 0;
             else
                 this.accessFormatComboBox.SelectedIndex = 1;
@@ -138,7 +138,7 @@ namespace zenmeVel.Modules.Access.Controls
             return new Server(this.module)
             {
                 File = this.file.Text,
-                CurrentAccessFormat = this.accessFormatComboBox.SelectedIndex == 0 ? Server.AccessFormat.MDB : Server.AccessFormat.ACCDB,
+                CurrentAccessFormat = this.accessFormatComboBox.SelectedIndex == 0 ? Server.AccessFormat.Access2000 : Server.AccessFormat.Access2007,
                 Username = this.usernameTextBox.Text,
                 Password = this.pwdTextBox.Text
             };

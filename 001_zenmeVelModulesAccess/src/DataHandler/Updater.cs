@@ -129,8 +129,11 @@ namespace zenmeVel.Modules.Access.DataHandler
                         // <> yields unknown when either side is NULL. The two IS NULL tests make a
                         // change between null and non-null count as a difference. A row is updated
                         // when any compare column differs.
-                        comparePart += "(([" + compareColumns[n] + "] <> @field" + complete + ") OR ([" + compareColumns[n] + "] IS NULL AND @field" + complete + " IS NOT NULL) OR ([" + compareColumns[n] + "] IS NOT NULL AND @field" + complete + " IS NULL)) OR ";
+                        comparePart += "(([" + compareColumns[n] + "] <> @field" + complete + ") OR ([" + compareColumns[n] + "] IS NULL AND @field" + complete + "b IS NOT NULL) OR ([" + compareColumns[n] + "] IS NOT NULL AND @field" + complete + "c IS NULL)) OR ";
+                        // Each of the three places takes its own parameter, in statement order.
                         command.Parameters.AddWithValue("@field" + complete, compareValues[n]);
+                        command.Parameters.AddWithValue("@field" + complete + "b", compareValues[n]);
+                        command.Parameters.AddWithValue("@field" + complete + "c", compareValues[n]);
                         completeColumnLength++;
                     }
                     // Removes the trailing " OR " (4 characters).

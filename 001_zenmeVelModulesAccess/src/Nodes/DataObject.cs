@@ -387,17 +387,17 @@ namespace zenmeVel.Modules.Access.Nodes
 
                                 switch (viewFilter.Operator)
                                 {
-                                    case Filter.ViewFilter.Operators.IncludeText:
+                                    case Filter.ViewFilter.Operators.Like:
                                         sql += "LIKE @c" + fieldNameCounter.ToString();
-                                        // The wildcard is "*" because Access queries through OLE
+                                        // The wildcard is "%" because Access queries through OLE
                                         // DB use this form of LIKE pattern.
-                                        command.Parameters.Add("@c" + fieldNameCounter.ToString(), "*" + viewFilter.Operand + "*");
+                                        command.Parameters.Add("@c" + fieldNameCounter.ToString(), "%" + viewFilter.Operand + "%");
                                         fieldNameCounter++;
                                         break;
-                                    case Filter.ViewFilter.Operators.IsEmpty:
+                                    case Filter.ViewFilter.Operators.IsNull:
                                         sql += "IS NULL";
                                         break;
-                                    case Filter.ViewFilter.Operators.IsNotEmpty:
+                                    case Filter.ViewFilter.Operators.IsNotNull:
                                         sql += "IS NOT NULL";
                                         break;
                                     default:
@@ -417,7 +417,7 @@ namespace zenmeVel.Modules.Access.Nodes
                         // keeps unknown names out of the ORDER BY text.
                         if (filter.SortColumn != "" && filter.SortMode != Filter.SortingMode.None && schemaTable.Columns.Contains(filter.SortColumn))
                         {
-                            sql += String.Format(" ORDER BY [{0}] {1}", filter.SortColumn, filter.SortMode == Filter.SortingMode.Ascending ? "ASC" : "DESC");
+                            sql += String.Format(" ORDER BY [{0}] {1}", filter.SortColumn, filter.SortMode == Filter.SortingMode.Asc ? "ASC" : "DESC");
                         }
                         
                         command.CommandText = sql;

@@ -23,7 +23,6 @@ using zenmeVel.ModuleInterface.Interfaces.Nodes.Features.SQL;
 using zenmeVel.ModuleInterface.Classes.Support.Results;
 using System.Text;
 using System.Globalization;
-using zenmeVel.ModuleInterface.Classes.Support.DataObject;
 using zenmeVel.Modules.Access.Properties;
 
 namespace zenmeVel.Modules.Access.Nodes
@@ -336,9 +335,9 @@ namespace zenmeVel.Modules.Access.Nodes
         public override void SaveDataTable(XmlElement element, zenmeVel.ModuleInterface.Interfaces.DataObject.IDataTable table)
         {
             if (element == null || table == null) { return; }
-            // A View only gets past this check if it derives from Table or VirtualTable. Any other
-            // IDataTable is skipped silently, and nothing is appended.
-            if (!(table is VirtualTable) && !(table is Table)) { return; }
+            // Any IDataTable other than a Table, View or VirtualTable is skipped silently, and
+            // nothing is appended.
+            if (!(table is VirtualTable) && !(table is Table) && !(table is View)) { return; }
 
             XmlElement xTable = element.OwnerDocument.CreateElement("table");
             xTable.SetAttribute("name", table.ToString());

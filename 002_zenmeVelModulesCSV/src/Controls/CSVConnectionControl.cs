@@ -621,6 +621,7 @@ namespace zenmeVel.Modules.CSV.Controls
       // 
       resources.ApplyResources(this.maxLineLengthTextBox, "maxLineLengthTextBox");
       this.maxLineLengthTextBox.Name = "maxLineLengthTextBox";
+      this.maxLineLengthTextBox.TextChanged += new EventHandler(this.maxLineLengthTextBox_TextChanged);
       // 
       // label6
       // 

@@ -8,7 +8,6 @@ using System.IO;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using zenmeVel.CommonUtils.Utilities;
-using zenmeVel.ModuleInterface.Classes.Data;
 using zenmeVel.Modules.CSV.Nodes;
 using zenmeVel.Modules.CSV.Properties;
 using LumenWorks.Framework.IO.Csv;
@@ -95,6 +94,17 @@ namespace zenmeVel.Modules.CSV.DataHandler
                 if (fieldIndices.Count != columns.Count)
                 {
                     throw new Exception(Resources.HeaderMatchError);
+                }
+
+                // The total is counted first, so RowCount gives the copy its number of records.
+                using (CsvReader counter = new CsvReader(new System.IO.StreamReader(this.server.DataFile, this.server.GetEncoding()), this.server.FirstLineHeader, this.server.Delimiter, this.server.QuoteCharacter, this.server.QuoteEscapeCharacter, this.server.CommentCharacter, this.server.TrimSpaces, (int)this.server.MaxLineLength))
+                {
+                    long count = 0;
+                    while (counter.ReadNextRecord()) count++;
+                    lock (this.rowCountLock)
+                    {
+                        this.rowCount = count;
+                    }
                 }
 
                 using (CsvReader csv = new CsvReader(new System.IO.StreamReader(this.server.DataFile, this.server.GetEncoding()), this.server.FirstLineHeader, this.server.Delimiter, this.server.QuoteCharacter, this.server.QuoteEscapeCharacter, this.server.CommentCharacter, this.server.TrimSpaces, (int)this.server.MaxLineLength))

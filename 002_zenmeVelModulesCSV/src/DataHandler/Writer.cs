@@ -62,9 +62,9 @@ namespace zenmeVel.Modules.CSV.DataHandler
 
                 for (int i = 0; i < values.Length; i++)
                 {
-                    // A null element throws here. DBNull gives an empty field, and numbers and
-                    // dates use the current culture.
-                    value = values[i].ToString();
+                    // A null element and DBNull give an empty field, and numbers and dates use
+                    // the current culture.
+                    value = Convert.ToString(values[i]);
 
                     if (this.server.TrimSpaces)
                         value = value.Trim();

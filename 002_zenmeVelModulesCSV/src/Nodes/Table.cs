@@ -31,7 +31,7 @@ namespace zenmeVel.Modules.CSV.Nodes
     /// 
     /// To read the data, it uses the LumenWorks fast CSV reader.
     /// </summary>
-    public class Table : IBrowseableDataTable, ITable
+    public class Table : IBrowseableDataTable, IReadableDataTable, IInsertableDataTable, ITable
     {
         protected Server server;
         protected string name;

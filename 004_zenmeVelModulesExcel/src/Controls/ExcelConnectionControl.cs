@@ -55,9 +55,9 @@ namespace zenmeVel.Modules.Excel.Controls
             file.Text = Path.Combine(server.FilePath, server.FileName);
             fieldHeaderBox.Checked = server.FirstLineHeader;
             interpretAsTextCheckBox.Checked = server.IntermixedAsText;
-            // Index 0 stands for Format2003 and every other format maps to index 1. GetServer and
+            // Index 0 stands for Excel97XP and every other format maps to index 1. GetServer and
             // the browse handler rely on the same order of the two items.
-            excelFormatComboBox.SelectedIndex = (server.CurrentExcelFormat == Server.ExcelFormat.Format2003 ? 0 : 1);
+            excelFormatComboBox.SelectedIndex = (server.CurrentExcelFormat == Server.ExcelFormat.Excel97XP ? 0 : 1);
             BuildBookmarkText();
         }
 
@@ -134,7 +134,7 @@ namespace zenmeVel.Modules.Excel.Controls
                 FileName = Path.GetFileName(file.Text),
                 FirstLineHeader = fieldHeaderBox.Checked,
                 IntermixedAsText = interpretAsTextCheckBox.Checked,
-                CurrentExcelFormat = (excelFormatComboBox.SelectedIndex == 0 ? Server.ExcelFormat.Format2003 : Server.ExcelFormat.Format2007)
+                CurrentExcelFormat = (excelFormatComboBox.SelectedIndex == 0 ? Server.ExcelFormat.Excel97XP : Server.ExcelFormat.Excel2007)
             };
         }
 
@@ -185,7 +185,7 @@ namespace zenmeVel.Modules.Excel.Controls
                 try
                 {
                     // ToLower makes the match case-insensitive, so Book.XLSX selects index 1
-                    // (Format2007). A .xls file, or anything picked through All Files, selects
+                    // (Excel2007). A .xls file, or anything picked through All Files, selects
                     // index 0.
                     string ext = Path.GetExtension(file.Text).ToLower();
                     if (ext == ".xlsx" || ext == ".xlsb" || ext == ".xlsm")

@@ -55,9 +55,9 @@ namespace zenmeVel.Modules.Excel.Controls
             file.Text = server.FilePath;
             fieldHeaderBox.Checked = server.FirstLineHeader;
             interpretAsTextCheckBox.Checked = server.IntermixedAsText;
-            // Index 0 is Format2003 and any other format is index 1, matching the mapping in
+            // Index 0 is Excel97XP and any other format is index 1, matching the mapping in
             // GetServer.
-            excelFormatComboBox.SelectedIndex = (server.CurrentExcelFormat == Server.ExcelFormat.Format2003 ? 0 : 1);
+            excelFormatComboBox.SelectedIndex = (server.CurrentExcelFormat == Server.ExcelFormat.Excel97XP ? 0 : 1);
         }
 
         #endregion
@@ -101,7 +101,7 @@ namespace zenmeVel.Modules.Excel.Controls
                 FilePath = file.Text,
                 FirstLineHeader = fieldHeaderBox.Checked,
                 IntermixedAsText = interpretAsTextCheckBox.Checked,
-                CurrentExcelFormat = (excelFormatComboBox.SelectedIndex == 0 ? Server.ExcelFormat.Format2003 : Server.ExcelFormat.Format2007)
+                CurrentExcelFormat = (excelFormatComboBox.SelectedIndex == 0 ? Server.ExcelFormat.Excel97XP : Server.ExcelFormat.Excel2007)
             };
         }
 

@@ -8,7 +8,6 @@ using System.Diagnostics;
 using System.Threading;
 using zenmeVel.CommonUtils.Utilities;
 using zenmeVel.ModuleInterface.Classes.CopyProcess.DataHandler;
-using zenmeVel.ModuleInterface.Classes.Schema;
 using zenmeVel.ModuleInterface.Classes.Support;
 using zenmeVel.Modules.Excel.Nodes;
 using zenmeVel.Modules.Excel.Properties;

@@ -126,7 +126,8 @@ namespace zenmeVel.Modules.Excel.DataHandler
                             continue;
 		                }
 
-                    command.Parameters[i].Value = values[i];
+                    // A null value goes to the provider as DBNull, which it reads as a database null.
+                    command.Parameters[i].Value = values[i] ?? DBNull.Value;
                 }
 
                 // Each record is written at once; nothing is buffered.

@@ -942,17 +942,8 @@ namespace zenmeVel.Modules.Excel.Nodes
             Server srv = (Server)this.Clone();
             srv.FileName = tableFileName;
             Table table = new Table(srv, tableName);
-            try
+            if (table.HasWorksheet(tableName))
             {
-                if (table.HasWorksheet(tableName))
-                {
-                    throw new Exception("Excel file already exist.");
-                }
-            }
-            catch
-            {
-                // Any failure while checking for the sheet, including the one thrown just above,
-                // is reported as the file already existing.
                 throw new Exception("Excel file already exist.");
             }
 

@@ -7,7 +7,6 @@ using System.Data;
 using System.ComponentModel;
 using System.Threading;
 using System.Collections.Specialized;
-using Logging;
 
 using zenmeVel.ModuleInterface.Interfaces.DataObject.Viewer;
 using zenmeVel.ModuleInterface.Interfaces.DataObject.CopyProcess;
@@ -441,13 +440,13 @@ namespace zenmeVel.Modules.Excel.Nodes
                         sql = sql + "* FROM [" + name + "]";
 
                         /* Add order by clause only if a sort column is selected and a valid sort mode set */
-                        if (filter.SortColumn != "" && filter.SortMode != Filter.SortingMode.NONE && schemaTable.Columns.Contains(filter.SortColumn))
+                        if (filter.SortColumn != "" && filter.SortMode != Filter.SortingMode.None && schemaTable.Columns.Contains(filter.SortColumn))
                         {
                             // A sort column absent from schemaTable is ignored rather than sent to
                             // the provider.
                             sql += string.Format(" ORDER BY [{0}] {1}",
                                                             filter.SortColumn,
-                                                            filter.SortMode == Filter.SortingMode.ASCENDING ? "ASC" : "DESC");
+                                                            filter.SortMode == Filter.SortingMode.Asc ? "ASC" : "DESC");
                         }
 
                         command.CommandText = sql;

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Collections.ObjectModel;
 using zenmeVel.Logging;
-using zenmeVel.ModuleInterface.Interfaces.Global;
 using zenmeVel.ModuleInterface.Interfaces.Module;
 using zenmeVel.Modules.LDS.Nodes;
 

@@ -6,7 +6,6 @@ using System.IO;
 using System.Threading;
 using zenmeVel.Logging;
 using zenmeVel.ModuleInterface.Classes.Support;
-using zenmeVel.ModuleInterface.Interfaces.Global;
 using zenmeVel.ModuleInterface.Interfaces.Module;
 using zenmeVel.ModuleInterface.Interfaces.Nodes;
 using zenmeVel.Modules.LDS.Properties;
@@ -192,8 +191,8 @@ namespace zenmeVel.Modules.LDS.Nodes
 				}
 				catch (FileNotFoundException)
 				{
-					// A missing file is created empty, and the dataset stays empty.
-					File.WriteAllText(this.dataFile, "");
+					// A missing file is created with the empty dataset, so it can be read again.
+					dataSet.WriteXml(this.dataFile, XmlWriteMode.WriteSchema);
 				}
 			}
 		}

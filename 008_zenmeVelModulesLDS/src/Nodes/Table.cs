@@ -5,10 +5,8 @@ using System.Collections.ObjectModel;
 using System.Threading;
 using zenmeVel.Logging;
 using zenmeVel.ModuleInterface.Classes.Support;
-using zenmeVel.ModuleInterface.Interfaces.Global;
 using zenmeVel.ModuleInterface.Interfaces.Nodes;
 using zenmeVel.ModuleInterface.Interfaces.Nodes.Flags;
-using zenmeVel.Modules.LDS.Classes;
 using zenmeVel.Modules.LDS.DataHandler;
 using zenmeVel.Modules.LDS.Properties;
 using zenmeVel.ModuleInterface.Interfaces.DataObject.Viewer;
@@ -24,7 +22,7 @@ namespace zenmeVel.Modules.LDS.Nodes
 	/// A handle made of a server and a table name. Every data call looks up the live table in the
 	/// server's dataset by that name.
 	/// </summary>
-	public class Table : IBrowseableDataTable, IInsertableDataTable, ITable
+	public class Table : IBrowseableDataTable, IInsertableDataTable, IReadableDataTable, ITable
 	{
 		protected Server server;
 		protected string name;

@@ -6,9 +6,6 @@ using zenmeVel.ModuleInterface;
 using zenmeVel.ModuleInterface.Interfaces.Module;
 using zenmeVel.ModuleInterface.Interfaces.DataObject;
 using zenmeVel.ModuleInterface.Interfaces.Nodes;
-using zenmeVel.ModuleInterface.Server;
-using zenmeVel.ModuleInterface.Server.Nodes;
-using zenmeVel.ModuleInterface.Nodes;
 
 using zenmeVel.Logging;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Text;
 using System.Threading;
-using System.Windows.Forms;
 using System.Xml;
 using zenmeVel.dbEngine.CopyProcess;
 using zenmeVel.dbEngine.Properties;

@@ -6,7 +6,6 @@ using zenmeVel.ModuleInterface.Interfaces.DataObject;
 using System.Xml;
 using zenmeVel.dbEngine.CopyProcess;
 using zenmeVel.dbEngine.Profiles;
-using zenmeVel.ModuleInterface.Classes.DataObject;
 using zenmeVel.ModuleInterface.Classes.CopyProcess.DataHandler;
 using System.Data;
 using zenmeVel.ModuleInterface.Classes.CopyProcess.Export;
@@ -58,8 +57,8 @@ namespace zenmeVel.dbEngine.CopyModes
 				for (int i = 0; i < data.Length; i++)
 				{
 					// Each value is cut to 30 characters so error messages stay short; a null
-					// entry in data would throw here.
-					string value = data[i].ToString();
+					// entry gives an empty value.
+					string value = Convert.ToString(data[i]);
 					if (value.Length > 30)
 					{
 						value = value.Substring(0, 30);
@@ -429,6 +428,6 @@ namespace zenmeVel.dbEngine.CopyModes
 
 		#endregion
 
-		public abstract string ToString();
+		public abstract override string ToString();
 	}
 }

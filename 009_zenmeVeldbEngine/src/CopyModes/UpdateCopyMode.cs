@@ -6,13 +6,11 @@ using System.Data;
 using System.Data.Common;
 using System.Threading;
 using System.Xml;
-using zenmeVel.Common;
 using zenmeVel.CommonUtils.Utilities;
 using zenmeVel.dbEngine.CopyProcess;
 using zenmeVel.dbEngine.Properties;
 using zenmeVel.Logging;
 using zenmeVel.ModuleInterface.Classes.CopyProcess.DataHandler;
-using zenmeVel.ModuleInterface.Enums.GUI;
 using zenmeVel.ModuleInterface.Interfaces.DataObject;
 using zenmeVel.ModuleInterface.Interfaces.DataObject.CopyProcess;
 
@@ -151,7 +149,7 @@ namespace zenmeVel.dbEngine.CopyModes {
                     CheckTableCompatibility(logger, sourceTable);
 
                     GenerateColumnInformation(sourceTable, columns, updateColumns, updateColumnIndex, fillcolumns, replacer, splitter, merger,
-                                              remoteKeyColumns, remoteKeyIndex, localKeyColumns, localKeyIndex, values, ref mergeIndexOffset, ref mergerCount,
+                                              localKeyColumns, localKeyIndex, remoteKeyColumns, remoteKeyIndex, values, ref mergeIndexOffset, ref mergerCount,
                                               ref sqlRequestCount, sqlRequesters, errorLogger);
 
                     inputTypes = DataTableHelperClass.GetColumnTypes(sourceTable.GetSchemaTable(), columns);
@@ -173,20 +171,20 @@ namespace zenmeVel.dbEngine.CopyModes {
                 }
                 receiver.GetDataCompleted += receiver_GetDataCompleted;
 
-                recordChecker = ((ICheckableDataTable)tableMapping.DataDestination).GetRecordChecker(remoteKeyColumns.AsReadOnly());
+                recordChecker = ((ICheckableDataTable)sourceTable).GetRecordChecker(remoteKeyColumns.AsReadOnly());
 
                 // The run stops without reading rows when no column is to be updated.
                 if (updateColumns.Count == 0) {
                     logger.LogError("There has to be at least one column which should be updated.");
                     return new CopyResults(false, rowsChanged, rowCount ?? 0);
                 }
-                updater = ((IUpdateableDataTable)tableMapping.DataDestination).GetRecordUpdater(updateColumns.AsReadOnly(), remoteKeyColumns.AsReadOnly(),
+                updater = ((IUpdateableDataTable)sourceTable).GetRecordUpdater(updateColumns.AsReadOnly(), remoteKeyColumns.AsReadOnly(),
                                                                                                 localKeyColumns.AsReadOnly());
 
                 // A writer is created only in insert mode, so writer stays null when only existing
                 // records are updated.
                 if (insertNew) {
-                    writer = ((IInsertableDataTable)tableMapping.DataDestination).GetWriter(columns.AsReadOnly());
+                    writer = ((IInsertableDataTable)sourceTable).GetWriter(columns.AsReadOnly());
                 }
 
                 lock (receiverGuidLocker) {
@@ -245,11 +243,11 @@ namespace zenmeVel.dbEngine.CopyModes {
                         try {
                             // A failing existence check is logged and the row is skipped. The row
                             // is still counted as proceeded below.
-                            if (recordChecker.IfRecord(mergeKey)) {
+                            if (recordChecker.IfRecord(primaryKeyValues)) {
                                 try {
                                     // A row counts as changed only when the updater reports at
                                     // least one affected record.
-                                    if (updater.UpdateRecord(updateValues, mergeKey, primaryKeyValues) > 0) {
+                                    if (updater.UpdateRecord(updateValues, primaryKeyValues, mergeKey) > 0) {
                                         lock (statusLock) {
                                             rowsChanged++;
                                         }
@@ -260,11 +258,11 @@ namespace zenmeVel.dbEngine.CopyModes {
                             } else if (insertNew) {
                                 try {
                                     writer.InsertRecord(values);
+                                    lock (statusLock) {
+                                        rowsChanged++;
+                                    }
                                 } catch (Exception e) {
-                                    logger.LogError(Resources.UnabletoinsertrecordP, e);
-                                }
-                                lock (statusLock) {
-                                    rowsChanged++;
+                                    logger.LogError(String.Format(Resources.UnabletoinsertrecordP, GetRecordString(sourceData, columns)), e);
                                 }
                             }
                         } catch (Exception e) {

@@ -421,9 +421,9 @@ namespace zenmeVel.dbEngine.CopyProcess
                         #region #####DATE AND TIME TYPES#####
                         else if (data is DateTime)
                         {
-                            // Despite the name, this representation counts whole seconds since
+                            // The Timestamp representation counts whole seconds since
                             // 1970-01-01; dates before 1970 keep the default.
-                            if (converterProfile.DateTimeConverterProfile.NumberRepresentation == DateTimeConverterProfile.DTNumberRepresentation.Ticks)
+                            if (converterProfile.DateTimeConverterProfile.NumberRepresentation == DateTimeConverterProfile.DTNumberRepresentation.Timestamp)
                             {
                                 DateTime basis = new DateTime(1970, 1, 1);
                                 // Only dates from 1970 onward are converted, so the difference
@@ -463,9 +463,9 @@ namespace zenmeVel.dbEngine.CopyProcess
                         #region #####DATE AND TIME TYPES#####
                         else if (data is TimeSpan)
                         {
-                            // TimeSpan "Ticks" also means whole seconds; TotalSeconds is truncated
+                            // The TimeSpan Seconds representation means whole seconds; TotalSeconds is truncated
                             // by the cast, so 90.7 seconds gives 90.
-                            if (converterProfile.DateTimeConverterProfile.TimespanNumberRepresentation == DateTimeConverterProfile.TSNumberRepresentation.Ticks)
+                            if (converterProfile.DateTimeConverterProfile.TimespanNumberRepresentation == DateTimeConverterProfile.TSNumberRepresentation.Seconds)
                             {
                                 TimeSpan ts = (TimeSpan)data;
                                 double dblSeconds = ts.TotalSeconds;
@@ -612,7 +612,7 @@ namespace zenmeVel.dbEngine.CopyProcess
                         #region #####DATE AND TIME TYPES#####
                         else if (data is DateTime)
                         {
-                            if (converterProfile.DateTimeConverterProfile.NumberRepresentation == DateTimeConverterProfile.DTNumberRepresentation.Ticks)
+                            if (converterProfile.DateTimeConverterProfile.NumberRepresentation == DateTimeConverterProfile.DTNumberRepresentation.Timestamp)
                             {
                                 DateTime basis = new DateTime(1970, 1, 1);
                                 if ((DateTime)data >= basis)//starts with 1970
@@ -642,7 +642,7 @@ namespace zenmeVel.dbEngine.CopyProcess
                         #region #####DATE AND TIME TYPES#####
                         else if (data is TimeSpan)
                         {
-                            if (converterProfile.DateTimeConverterProfile.TimespanNumberRepresentation == DateTimeConverterProfile.TSNumberRepresentation.Ticks)
+                            if (converterProfile.DateTimeConverterProfile.TimespanNumberRepresentation == DateTimeConverterProfile.TSNumberRepresentation.Seconds)
                             {
                                 TimeSpan ts = (TimeSpan)data;
                                 double dblSeconds = ts.TotalSeconds;
@@ -729,7 +729,7 @@ namespace zenmeVel.dbEngine.CopyProcess
                         #region #####DATE AND TIME TYPES#####
                         else if (data is DateTime)
                         {
-                            if (converterProfile.DateTimeConverterProfile.NumberRepresentation == DateTimeConverterProfile.DTNumberRepresentation.Ticks)
+                            if (converterProfile.DateTimeConverterProfile.NumberRepresentation == DateTimeConverterProfile.DTNumberRepresentation.Timestamp)
                             {
                                 DateTime basis = new DateTime(1970, 1, 1);
                                 if ((DateTime)data >= basis)//starts with 1970
@@ -764,7 +764,7 @@ namespace zenmeVel.dbEngine.CopyProcess
                         #region #####DATE AND TIME TYPES#####
                         else if (data is TimeSpan)
                         {
-                            if (converterProfile.DateTimeConverterProfile.TimespanNumberRepresentation == DateTimeConverterProfile.TSNumberRepresentation.Ticks)
+                            if (converterProfile.DateTimeConverterProfile.TimespanNumberRepresentation == DateTimeConverterProfile.TSNumberRepresentation.Seconds)
                             {
                                 TimeSpan ts = (TimeSpan)data;
                                 newData = (double)ts.TotalSeconds;
@@ -834,7 +834,7 @@ namespace zenmeVel.dbEngine.CopyProcess
                         #region #####DATE AND TIME TYPES#####
                         else if (data is DateTime)
                         {
-                            if (converterProfile.DateTimeConverterProfile.NumberRepresentation == DateTimeConverterProfile.DTNumberRepresentation.Ticks)
+                            if (converterProfile.DateTimeConverterProfile.NumberRepresentation == DateTimeConverterProfile.DTNumberRepresentation.Timestamp)
                             {
                                 DateTime basis = new DateTime(1970, 1, 1);
                                 if ((DateTime)data >= basis)//starts with 1970
@@ -870,7 +870,7 @@ namespace zenmeVel.dbEngine.CopyProcess
                         #region #####DATE AND TIME TYPES#####
                         else if (data is TimeSpan)
                         {
-                            if (converterProfile.DateTimeConverterProfile.TimespanNumberRepresentation == DateTimeConverterProfile.TSNumberRepresentation.Ticks)
+                            if (converterProfile.DateTimeConverterProfile.TimespanNumberRepresentation == DateTimeConverterProfile.TSNumberRepresentation.Seconds)
                             {
                                 TimeSpan ts = (TimeSpan)data;
                                 newData = (decimal)(double)ts.TotalSeconds;
@@ -1071,13 +1071,13 @@ namespace zenmeVel.dbEngine.CopyProcess
         }
 
         /// <summary>
-        /// "Ticks" here means whole seconds since 1970-01-01; the guard keeps number * 10000000
+        /// Timestamp means whole seconds since 1970-01-01; the guard keeps number * 10000000
         /// within long, so 86400 becomes 1970-01-02 00:00:00, while zero and negative numbers leave
         /// the default in place.
         /// </summary>
         private void NumberToDateTime(ref object newData, long number)
         {
-            if (converterProfile.DateTimeConverterProfile.NumberRepresentation == DateTimeConverterProfile.DTNumberRepresentation.Ticks)
+            if (converterProfile.DateTimeConverterProfile.NumberRepresentation == DateTimeConverterProfile.DTNumberRepresentation.Timestamp)
             {
                 // 922337203685 is long.MaxValue divided by 10000000, so the multiplication below
                 // cannot overflow once this bound holds.
@@ -1282,10 +1282,10 @@ namespace zenmeVel.dbEngine.CopyProcess
         //returns the default value, if it's dbnull
         private void GetDefault(ref object data, object typeDefault)
         {
-            // In mode None the value is null; in UserDefaultDBDefault it is the type default; in
+            // In mode Null the value is null; in UserDefaultDBDefault it is the type default; in
             // any other mode it stays DBNull.
             data = DBNull.Value;
-            if (converterProfile.Default == ConverterProfile.DefaultValue.None)
+            if (converterProfile.Default == ConverterProfile.DefaultValue.Null)
             {
                 data = null;
                 return;
@@ -1295,12 +1295,12 @@ namespace zenmeVel.dbEngine.CopyProcess
         }
 
         /// <summary>
-        /// Used by targets that have no numeric default: the value is null in mode None and DBNull
+        /// Used by targets that have no numeric default: the value is null in mode Null and DBNull
         /// otherwise.
         /// </summary>
         private void GetDefault(ref object data)
         {
-            if (converterProfile.Default == ConverterProfile.DefaultValue.None)
+            if (converterProfile.Default == ConverterProfile.DefaultValue.Null)
             {
                 data = null;
                 return;

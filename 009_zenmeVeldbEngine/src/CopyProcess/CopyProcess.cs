@@ -10,13 +10,8 @@ using System.IO;
 using System.Text.RegularExpressions;
 
 using zenmeVel.dbEngine.Profiles;
-using zenmeVel.dbEngine.Converters;
-using zenmeVel.ModuleDataSource.Classes.DataSources;
-using zenmeVel.ModuleDataSource.Classes.DataSources.BaseClasses.SqlDataSource;
 using zenmeVel.ModuleInterface.Classes;
-using zenmeVel.Core.Multilingual;
 using zenmeVel.Logging;
-using zenmeVel.dbEngine.Profiles.ConvertActions;
 using zenmeVel.dbEngine.CopyModes;
 using zenmeVel.CommonUtils.Utilities;
 using zenmeVel.ActivationClient.Manager;

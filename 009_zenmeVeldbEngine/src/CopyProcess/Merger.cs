@@ -5,8 +5,6 @@ using System.Data.SqlClient;
 using System.Collections.ObjectModel;
 
 using zenmeVel.ModuleInterface.Classes.CopyProcess.DataHandler;
-using zenmeVel.dbEngine.Converters.BuildIn;
-using zenmeVel.dbEngine.Converters;
 using zenmeVel.dbEngine.Profiles;
 
 namespace zenmeVel.dbEngine.CopyProcess

@@ -4,7 +4,6 @@ using System.Text;
 using System.Data.SqlClient;
 using System.Text.RegularExpressions;
 
-using zenmeVel.dbEngine.Converters;
 using zenmeVel.dbEngine.Profiles;
 
 namespace zenmeVel.dbEngine.CopyProcess

@@ -3,7 +3,6 @@ using System.Data.SqlClient;
 
 using zenmeVel.ModuleInterface.Classes.CopyProcess.DataHandler;
 using zenmeVel.Logging;
-using zenmeVel.dbEngine.Converters.BuildIn;
 
 namespace zenmeVel.dbEngine.CopyProcess
 {

@@ -216,8 +216,8 @@ namespace zenmeVel.dbEngine.Profiles
             #endregion
         }
         /// <summary>
-        /// The default pair starts out equal by value to the pair the constructor adds, but is a
-        /// separate object, so SaveXML's reference comparison does not mark it as default.
+        /// The default pair is the pair the constructor adds, so SaveXML's reference comparison
+        /// marks it as default.
         /// </summary>
         private BoolStringPair defaultBoolStringPair = new BoolStringPair(true.ToString(), false.ToString());
         private List<BoolStringPair> boolStrings = new List<BoolStringPair>();
@@ -305,7 +305,7 @@ namespace zenmeVel.dbEngine.Profiles
 
         public BoolConverterProfile()
         {
-            boolStrings.Add(new BoolStringPair(true.ToString(), false.ToString()));
+            boolStrings.Add(defaultBoolStringPair);
         }
 
         #region IXMLStoreable-Member
@@ -386,9 +386,10 @@ namespace zenmeVel.dbEngine.Profiles
 
         public object Clone()
         {
-            // The new profile's constructor already adds a true/false pair, so the clone holds
-            // that pair in addition to the copied ones.
+            // The pair the new profile's constructor adds is dropped, so the clone holds only the
+            // copied pairs.
             BoolConverterProfile theClone = new BoolConverterProfile();
+            theClone.boolStrings.Clear();
             foreach(BoolStringPair bsp in boolStrings)
             {
                 BoolStringPair clonedBsp = (BoolStringPair)bsp.Clone();

@@ -302,9 +302,9 @@ namespace zenmeVel.Modules.Paradox.Nodes
 
             sql += "* FROM [" + name + "]";
 
-            if (filter.SortColumn != "" && filter.SortMode != Filter.SortingMode.NONE && schemaTable.Columns.Contains(filter.SortColumn))
+            if (filter.SortColumn != "" && filter.SortMode != Filter.SortingMode.None && schemaTable.Columns.Contains(filter.SortColumn))
             {
-              sql += String.Format(" ORDER BY [{0}] {1}", filter.SortColumn, (filter.SortMode == Filter.SortingMode.ASCENDING) ? "ASC" : "DESC");
+              sql += String.Format(" ORDER BY [{0}] {1}", filter.SortColumn, (filter.SortMode == Filter.SortingMode.Asc) ? "ASC" : "DESC");
             }
 
             dbCmd.CommandText = sql;

@@ -224,7 +224,7 @@ namespace zenmeVel.Modules.Paradox.Nodes
             if (element == null)
                 return null;
             // Only a child "table" element that has both a non-empty type and a non-empty name is
-            // accepted. Any type other than "table" yields null.
+            // accepted. Any type other than "table" or "virtual" yields null.
             XmlElement tableNode = element.SelectSingleNode("table[@type!=''][@name!='']") as XmlElement;
             if (tableNode != null)
             {
@@ -232,6 +232,8 @@ namespace zenmeVel.Modules.Paradox.Nodes
                 string type = tableNode.GetAttribute("type");
                 if (type == "table")
                     return new Table(this, name);
+                else if (type == "virtual")
+                    return new VirtualTable(this, name);
             }
             return null;
         }
@@ -245,14 +247,15 @@ namespace zenmeVel.Modules.Paradox.Nodes
         {
             if (element == null || table == null)
                 return;
-            // A VirtualTable is saved by name alone, with no type attribute, so LoadDataTable will
-            // not restore it.
+            // Only a Table or a VirtualTable is saved, each with its type.
             if (!(table is VirtualTable) && !(table is Table))
                 return;
             XmlElement tableNode = element.OwnerDocument.CreateElement("table");
             tableNode.SetAttribute("name", table.ToString());
             if (table is Table)
                 tableNode.SetAttribute("type", "table");
+            else
+                tableNode.SetAttribute("type", "virtual");
             element.AppendChild(tableNode);
         }
 

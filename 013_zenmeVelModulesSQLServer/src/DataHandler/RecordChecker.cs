@@ -3,7 +3,6 @@ using System.Data.SqlClient;
 using System.Collections.ObjectModel;
 using zenmeVel.ModuleInterface.Classes.CopyProcess.DataHandler;
 using zenmeVel.Modules.SQLServer.Nodes;
-using zenmeVel.Utils.Logger;
 
 namespace zenmeVel.Modules.SQLServer.DataHandler
 {

@@ -92,7 +92,7 @@ namespace zenmeVel.Modules.SQLServer.DataHandler {
 					for (int index = 0; index < updateValues.Length; index++) {
 						updateClause += "[" + this.updateColumns[index] + "] = @field" + completeColumnLength.ToString() + ",";
 
-						updateCommand.Parameters.AddWithValue("@field" + completeColumnLength.ToString(), updateValues[index]);
+						updateCommand.Parameters.AddWithValue("@field" + completeColumnLength.ToString(), updateValues[index] ?? DBNull.Value);
 						completeColumnLength++;
 					}
 					updateClause = updateClause.Substring(0, updateClause.Length - 1);
@@ -119,7 +119,7 @@ namespace zenmeVel.Modules.SQLServer.DataHandler {
 						// branches catch a change to or from NULL; two NULLs count as equal.
 						compareClause += "(([" + this.compareColumns[index] + "] != @field" + fieldIndex + ") OR ([" + this.compareColumns[index] + "] IS NULL AND @field" + fieldIndex + " IS NOT NULL) OR ([" + this.compareColumns[index] + "] IS NOT NULL AND @field" + fieldIndex + " IS NULL)) OR ";
 
-						updateCommand.Parameters.AddWithValue("@field" + fieldIndex, compareValues[index]);
+						updateCommand.Parameters.AddWithValue("@field" + fieldIndex, compareValues[index] ?? DBNull.Value);
 						completeColumnLength++;
 					}
 					compareClause = compareClause.Substring(0, compareClause.Length - 4);

@@ -7,7 +7,6 @@ using System.Globalization;
 using System.ComponentModel;
 
 using zenmeVel.Logging;
-using zenmeVel.CommonUtils.IO;
 using zenmeVel.CommonUtils.Utilities;
 using zenmeVel.ModuleInterface.Interfaces.Nodes;
 using zenmeVel.ModuleInterface.Interfaces.DataObject;
@@ -16,12 +15,8 @@ using zenmeVel.ModuleInterface.Interfaces.DataObject.Viewer;
 using zenmeVel.ModuleInterface.Classes.CopyProcess.DataHandler;
 using zenmeVel.ModuleInterface.Classes.Support;
 using zenmeVel.ModuleInterface.Classes.Support.Results;
-using zenmeVel.ModuleInterface.Classes.Support.Columns;
-using zenmeVel.ModuleInterface.Classes.Visualization.CheckProcess;
 
 using zenmeVel.Modules.SQLServer.DataHandler;
-using zenmeVel.Modules.SQLServer.SQLAdmin;
-using zenmeVel.Modules.SQLServer.Structures;
 using System.Collections.Specialized;
 using System.Threading;
 using System.Collections.ObjectModel;
@@ -249,10 +244,10 @@ namespace zenmeVel.Modules.SQLServer.Nodes {
 							sqlDataAdapter.FillSchema(tbl, SchemaType.Source);
 
 							try {
-								// The restriction array is catalog, owner, table, column, and only
-								// the table name restricts it. In each result row, column 3 holds
-								// the column name and column 7 the SQL data type.
-								DataTable columns = conn.GetSchema("Columns", new string[] { null, null, this.name /* Tablename */, null });
+								// The restriction array is catalog, owner, table, column, and the
+								// owner and table name restrict it. In each result row, column 3
+								// holds the column name and column 7 the SQL data type.
+								DataTable columns = conn.GetSchema("Columns", new string[] { null, this.owner, this.name /* Tablename */, null });
 								foreach (DataRow row in columns.Rows) {
 									//Heraussuchen der korrenspondierenden Spalte im DataTable
 									tbl.Columns[row.ItemArray[3].ToString()].ExtendedProperties.Add("::sqlDbProviderType", this.server.GetSqlTypeFromFieldType(row.ItemArray[7].ToString()));
@@ -356,7 +351,7 @@ namespace zenmeVel.Modules.SQLServer.Nodes {
 
 								switch (viewFilter.Operator) {
 
-									case Filter.ViewFilter.Operators.Contains:
+									case Filter.ViewFilter.Operators.Like:
 										// The wildcards are added on the server so the operand
 										// stays a parameter. Parameter numbers only advance for
 										// operators that take an operand, so @c0, @c1 and so on
@@ -365,10 +360,10 @@ namespace zenmeVel.Modules.SQLServer.Nodes {
 										comm.Parameters.Add("@c" + index.ToString(), viewFilter.Operand);
 										index++;
 										break;
-									case Filter.ViewFilter.Operators.Null:
+									case Filter.ViewFilter.Operators.IsNull:
 										sqlQuery += "IS NULL";
 										break;
-									case Filter.ViewFilter.Operators.NotNull:
+									case Filter.ViewFilter.Operators.IsNotNull:
 										sqlQuery += "IS NOT NULL";
 										break;
 									default:
@@ -386,7 +381,7 @@ namespace zenmeVel.Modules.SQLServer.Nodes {
 						// Sorting is only applied when the column exists in the target table, and
 						// the name is always bracketed.
 						if (filter.SortColumn != "" && filter.SortMode != Filter.SortingMode.None && schemaTable.Columns.Contains(filter.SortColumn) == true) {
-							sqlQuery += String.Format(" ORDER BY {0} {1}", QuoteIdentifier(filter.SortColumn), (filter.SortMode == Filter.SortingMode.Ascendent ? "ASC" : "DESC"));
+							sqlQuery += String.Format(" ORDER BY {0} {1}", QuoteIdentifier(filter.SortColumn), (filter.SortMode == Filter.SortingMode.Asc ? "ASC" : "DESC"));
 						}
 
 						comm.CommandText = sqlQuery;

@@ -220,12 +220,12 @@ namespace zenmeVel.Modules.SQLServer.Nodes {
 				String type = ((System.Xml.XmlElement) node).GetAttribute("type");
 				String owner = ((System.Xml.XmlElement)node).GetAttribute("owner");
 				if (type == "table") {
-					// Once tables are cached, only a cached node whose ToString matches the saved
-					// name is returned, and otherwise the result is null. Before the first
-					// listing, a new node is built from the saved owner and name instead.
+					// Once tables are cached, only a cached node with the saved owner and name
+					// is returned, and otherwise the result is null. Before the first listing, a
+					// new node is built from the saved owner and name instead.
 					if(tableChilds != null) {
 						foreach (Table t in tableChilds) {
-							if (t.ToString() == name) {
+							if (t.TableName == name && t.Owner == owner) {
 								return t;
 							}
 						}
@@ -239,7 +239,7 @@ namespace zenmeVel.Modules.SQLServer.Nodes {
 				if (type == "view") {
 					if(viewChilds != null) { 
 						foreach (View v in viewChilds) {
-							if (v.ToString() == name) {
+							if (v.TableName == name && v.Owner == owner) {
 								return v;
 							}
 						}
@@ -337,7 +337,10 @@ namespace zenmeVel.Modules.SQLServer.Nodes {
 			using (SqlConnection conn = server.GetConnnection(this)) {
 				conn.Open();
 				using (SqlCommand command = conn.CreateCommand()) {
-					command.CommandText = string.Format("RENAME TABLE [{0}] TO [{1}]", oldTable, newTable);
+					// oldTable is "owner.name"; the new name is the table's name alone.
+					command.CommandText = "EXEC sp_rename @old, @new";
+					command.Parameters.AddWithValue("@old", oldTable);
+					command.Parameters.AddWithValue("@new", newTable);
 					command.ExecuteNonQuery();
 				}
 			}

@@ -13,7 +13,6 @@ using System.Threading;
 using System.Xml;
 using zenmeVel.CommonUtils.Utilities;
 using zenmeVel.ModuleInterface.Classes.Server;
-using zenmeVel.ModuleInterface.Exceptions;
 using zenmeVel.ModuleInterface.Interfaces.DataObject;
 using zenmeVel.ModuleInterface.Interfaces.Module;
 using zenmeVel.ModuleInterface.Interfaces.Nodes;

@@ -3,12 +3,9 @@ using System.Data;
 using System.Data.Common;
 using zenmeVel.ModuleInterface.Interfaces.DataObject;
 using zenmeVel.CommonUtils.Utilities;
-using zenmeVel.ModuleInterface.Interfaces.DataObject.Offset;
 using zenmeVel.ModuleInterface.Interfaces.DataObject.Viewer;
 using zenmeVel.ModuleInterface.Interfaces.Nodes;
 using zenmeVel.ModuleInterface.Interfaces.Nodes.Flags;
-using zenmeVel.ModuleInterface.Interfaces.Language;
-using zenmeVel.CommonUtils.Parameter;
 using zenmeVel.ModuleInterface.Classes.Support.Results;
 
 using SR = System.Data.ParameterDirection;

@@ -1,7 +1,5 @@
 using zenmeVel.ModuleInterface.Interfaces.Nodes;
 using zenmeVel.ModuleInterface.Interfaces.Nodes.Flags;
-using zenmeVel.ModuleInterface.Interfaces.Language;
-using zenmeVel.CommonUtils.Parameter;
 
 using SR = System.Data.ParameterDirection;
 using SD = System.Data.SqlDbType;
