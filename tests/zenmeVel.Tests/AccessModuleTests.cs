@@ -138,6 +138,22 @@ namespace zenmeVel.Tests
         }
 
         [Fact]
+        public void UpdateExistingSkipsNewRowsAndDeleteAndCopyReplacesAllRows()
+        {
+            IServer access = NewAccessFile(Anna, Bert);
+            IDataTable people = (IDataTable)ModuleKit.Child(access, "people");
+            object[] carl = { 3, "Carl", DBNull.Value };
+
+            CopyMode.CopyResults updated = ModuleKit.Copy(UpdateCopyMode.GetUpdateExisitingMode(),
+                ModuleKit.Lds("changed", new object[] { 1, "Anne", Anna[2] }, carl), people);
+            Assert.Equal(1, updated.RowsChanged);
+            Assert.Equal(new[] { "Anne", "Bert" }, ModuleKit.Browse(people, new Filter()).Rows.Cast<DataRow>().Select(r => r["Name"]));
+
+            ModuleKit.Copy(CopyCopyMode.GetDeleteAndCopyCopyMode(), ModuleKit.Lds("only", carl), people);
+            Assert.Equal(new[] { "Carl" }, ModuleKit.Browse(people, new Filter()).Rows.Cast<DataRow>().Select(r => r["Name"]));
+        }
+
+        [Fact]
         public void ViewerFiltersSortsAndSavesAnEditedRow()
         {
             IServer access = NewAccessFile(Anna, Bert, new object[] { 3, "Carla", DBNull.Value });
