@@ -91,9 +91,7 @@ namespace zenmeVel.Modules.MySQL.DataHandler
 
         ~Writer()
         {
-            // Dispose checks only for null, so the command and connection may be disposed a second
-            // time here after an explicit Dispose.
-            Dispose();
+            Dispose(false);
         }
 
         /// <summary>
@@ -156,13 +154,26 @@ namespace zenmeVel.Modules.MySQL.DataHandler
         /// </summary>
         public override void Dispose()
         {
-            if (connection != null)
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        /// <summary>
+        /// The prepared command is closed while its connection is still open. The finalizer leaves both
+        /// to their own finalizers: by then the connection may be closed, and closing the command on it throws.
+        /// </summary>
+        protected virtual void Dispose(bool disposing)
+        {
+            if (disposing)
             {
-                connection.Dispose();
-            }
-            if (command != null)
-            {
-                command.Dispose();
+                if (command != null)
+                {
+                    command.Dispose();
+                }
+                if (connection != null)
+                {
+                    connection.Dispose();
+                }
             }
         }
         #endregion IDataWrite methods

@@ -372,7 +372,7 @@ namespace zenmeVel.Modules.MySQL.Nodes
 
                             foreach (DataRow row in dataTypes.Rows)
                             {
-                                if (Convert.ToBoolean(row[15]) == true)
+                                if (!(row[15] is DBNull) && Convert.ToBoolean(row[15]) == true)
                                 {
                                     // Type names are lower-cased and stripped of spaces so they
                                     // can be looked up by column data type. The Add call throws if
@@ -418,12 +418,19 @@ namespace zenmeVel.Modules.MySQL.Nodes
                                                 column.ColumnName = r[3].ToString(); //3: Columns_NameColumn
                                             }
                                         }
-                                        if (r[5] is DBNull) //5: Columns_ColumnDefault
+                                        // MariaDB gives the default as an SQL literal: NULL for none, a
+                                        // string in quotes ('x').
+                                        if (r[5] is DBNull || r[5].ToString() == "NULL") //5: Columns_ColumnDefault
                                         {
                                             column.DefaultValue = DBNull.Value;
                                         }
                                         else
                                         {
+                                            string defaultText = r[5].ToString();
+                                            if (defaultText.Length > 1 && defaultText.StartsWith("'") && defaultText.EndsWith("'"))
+                                            {
+                                                r[5] = defaultText.Substring(1, defaultText.Length - 2).Replace("''", "'");
+                                            }
                                             try
                                             {
                                                 // The default from the column metadata is converted
@@ -437,7 +444,7 @@ namespace zenmeVel.Modules.MySQL.Nodes
                                             catch { }
                                         }
 
-                                        if (r[15].ToString().Contains("auto_increment"))
+                                        if (r["EXTRA"].ToString().Contains("auto_increment"))
                                         {
                                             column.AutoIncrement = true;
                                             // This opens a second connection while the outer one
@@ -451,11 +458,11 @@ namespace zenmeVel.Modules.MySQL.Nodes
                                         // type details for other code. The writer, record checker
                                         // and updater all receive this schema table.
                                         column.ExtendedProperties["::originalFieldType"] = r[7]; //7: DataType
-                                        column.ExtendedProperties["::mysqlOriginalCompleteFieldType"] = r[13]; //13: ColumnType
+                                        column.ExtendedProperties["::mysqlOriginalCompleteFieldType"] = r["COLUMN_TYPE"];
                                         // Unsigned is detected from the full column type text, for
                                         // example "int(10) unsigned", and not from the bare data
                                         // type.
-                                        column.ExtendedProperties["::fieldUnsigned"] = r[13].ToString().Contains("unsigned"); //13: ColumnType
+                                        column.ExtendedProperties["::fieldUnsigned"] = r["COLUMN_TYPE"].ToString().Contains("unsigned");
 
                                         try
                                         {
@@ -664,24 +671,24 @@ namespace zenmeVel.Modules.MySQL.Nodes
 
                                 switch (vf.Operator)
                                 {
-                                    case Filter.ViewFilter.Operators.contains:
+                                    case Filter.ViewFilter.Operators.Like:
                                         // The operand is passed as a parameter and wrapped in '%'
                                         // wildcards on the server. Any % or _ inside the operand
                                         // still acts as a wildcard.
                                         cmd += "LIKE CONCAT('%', ?c" + ph + ", '%')";
-                                        command.Parameters.Add("?c" + ph, vf.Operand);
+                                        command.Parameters.AddWithValue("?c" + ph, vf.Operand);
                                         ph++;
                                         break;
-                                    case Filter.ViewFilter.Operators.isnull:
+                                    case Filter.ViewFilter.Operators.IsNull:
                                         cmd += "IS NULL";
                                         break;
-                                    case Filter.ViewFilter.Operators.isnotnull:
+                                    case Filter.ViewFilter.Operators.IsNotNull:
                                         cmd += "IS NOT NULL";
                                         break;
                                     default:
                                         cmd += vf.GetStringFromOperator(vf.Operator);
                                         cmd = cmd + " ?c" + ph;
-                                        command.Parameters.Add("?c" + ph, vf.Operand);
+                                        command.Parameters.AddWithValue("?c" + ph, vf.Operand);
                                         ph++;
                                         break;
                                 }
@@ -691,11 +698,11 @@ namespace zenmeVel.Modules.MySQL.Nodes
                         // Sorting is applied only when the column exists in the given schema
                         // table.
                         if (filter.SortColumn != "" &&
-                                filter.SortMode != Filter.SortingMode.none &&
+                                filter.SortMode != Filter.SortingMode.None &&
                                 schemaTable.Columns.Contains(filter.SortColumn))
                         {
                             cmd += string.Format(" ORDER BY `{0}` {1}",
-                                filter.SortColumn, (filter.SortMode == Filter.SortingMode.ascending) ? "ASC" : "DESC");
+                                filter.SortColumn, (filter.SortMode == Filter.SortingMode.Asc) ? "ASC" : "DESC");
                         }
 
                         if (filter.LimitEnabled)

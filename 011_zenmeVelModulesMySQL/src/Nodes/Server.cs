@@ -188,7 +188,7 @@ namespace zenmeVel.Modules.MySQL.Nodes
                 zerodatetime = ";Convert Zero Datetime=true";
             return string.Format("Host={0};User Id={1};Password={2};Port={3}{4};Compress={5}{6}{7}{8}", this.host, this.user, this.password,
                this.port, (database != null) ? ";Initial Catalog=" + database.ToString() : "", (useCompression ? "True" : "False"),
-               (encrypted ? ";Encrypt=true" : ""), (timeout > 0 ? ";Connect Timeout=" +
+               (encrypted ? ";SslMode=Required" : ""), (timeout > 0 ? ";Connect Timeout=" +
               timeout.ToString() : ""), zerodatetime);
         }
 

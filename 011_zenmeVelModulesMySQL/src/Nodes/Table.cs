@@ -20,7 +20,7 @@ namespace zenmeVel.Modules.MySQL.Nodes
     /// A MySQL table that can be browsed. Edited grid rows are written back with one statement per
     /// row.
     /// </summary>
-    public class Table : DataObject, IEditBrowseableDataTable
+    public class Table : DataObject, IEditBrowseableDataTable, ITable
     {
         #region Konstruktoren / Finalizer
 
@@ -238,7 +238,7 @@ namespace zenmeVel.Modules.MySQL.Nodes
                     if (server.ConvertInvalidDateTimeToMin && DateTime.MinValue.Equals(value))
                     {
                         // Here the invalid date is sent as an all-zero MySqlDateTime, not as text.
-                        value = new MySqlDateTime(0, 0, 0, 0, 0, 0);
+                        value = new MySqlDateTime(0, 0, 0, 0, 0, 0, 0);
                     }
                     command.Parameters.AddWithValue("?value" + param.ToString(), value);
                     param += 1;
