@@ -10,7 +10,6 @@ using zenmeVel.ModuleInterface.Interfaces.DataObject.Viewer;
 using zenmeVel.dbEngine;
 using zenmeVel.ModuleInterface.Interfaces.Nodes;
 using zenmeVel.ModuleInterface.Classes.Server;
-using zenmeVel.ModuleInterface.Interfaces.Nodes.Files;
 
 namespace zenmeVel.Windows
 {

@@ -1,3 +1,4 @@
+using System;
 using System.Diagnostics;
 
 namespace zenmeVel.CommonUtils.Utilities
@@ -5,11 +6,14 @@ namespace zenmeVel.CommonUtils.Utilities
     public static class BrowserOpener
     {
         /// <summary>
-        /// Opens the address with the program the system has for it.
+        /// Opens the address with the program the desktop has for it (xdg-open where there is no shell to ask).
         /// </summary>
         public static void OpenURL(string url)
         {
-            Process.Start(url);
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+                Process.Start("xdg-open", "\"" + url + "\"");
+            else
+                Process.Start(url);
         }
     }
 }

@@ -516,7 +516,6 @@ namespace zenmeVel.Controls.Special
             resources.ApplyResources(this.dataGridViewLinkColumn1, "dataGridViewLinkColumn1");
             this.dataGridViewLinkColumn1.Name = "dataGridViewLinkColumn1";
             this.dataGridViewLinkColumn1.Resizable = System.Windows.Forms.DataGridViewTriState.False;
-            this.dataGridViewLinkColumn1.VisitedLinkColor = System.Drawing.Color.Blue;
             // 
             // dataGridViewImageColumn2
             // 
@@ -563,7 +562,6 @@ namespace zenmeVel.Controls.Special
             resources.ApplyResources(this.dataGridViewLinkColumn2, "dataGridViewLinkColumn2");
             this.dataGridViewLinkColumn2.Name = "dataGridViewLinkColumn2";
             this.dataGridViewLinkColumn2.Resizable = System.Windows.Forms.DataGridViewTriState.False;
-            this.dataGridViewLinkColumn2.VisitedLinkColor = System.Drawing.Color.Blue;
             // 
             // dataGridViewLinkColumn3
             // 
@@ -571,8 +569,6 @@ namespace zenmeVel.Controls.Special
             resources.ApplyResources(this.dataGridViewLinkColumn3, "dataGridViewLinkColumn3");
             this.dataGridViewLinkColumn3.Name = "dataGridViewLinkColumn3";
             this.dataGridViewLinkColumn3.Resizable = System.Windows.Forms.DataGridViewTriState.False;
-            this.dataGridViewLinkColumn3.Text = "Unmap";
-            this.dataGridViewLinkColumn3.VisitedLinkColor = System.Drawing.Color.Blue;
             // 
             // dataGridViewTextBoxColumn2
             // 

@@ -11,7 +11,6 @@ using System.Drawing;
 using zenmeVel.Logging;
 using zenmeVel.Windows.PopUps;
 using System.Data;
-using zenmeVel.ModuleInterface.Classes.Node;
 using zenmeVel.ModuleInterface.Interfaces.Nodes.Flags;
 using zenmeVel.dbEngine.CopyModes;
 using zenmeVel.ModuleInterface.Classes.Server;
@@ -411,19 +410,19 @@ namespace zenmeVel.Controls.Special
                 // modes it is measured against the destination schema.
                 switch (mapping.GetFieldStatus(source.GetSchemaTable(true)))
                 {
-                    case TableMapping.FieldStatus.NoFieldsSelected:
+                    case TableMapping.FieldStatus.None:
                         row.Cells[(Int32)TableMappingColumn.FieldMapping].Value = Properties.Resources.NoFieldsMapped;
                         row.Cells[(Int32)TableMappingColumn.FieldMapping].Style.BackColor = Color.FromArgb(255, 170, 170);
                         // The selection color is set to the status color so the status stays
                         // visible on a selected row, since the grid selects full rows.
                         row.Cells[(Int32)TableMappingColumn.FieldMapping].Style.SelectionBackColor = row.Cells[(Int32)TableMappingColumn.FieldMapping].Style.BackColor;
                        break;
-                    case TableMapping.FieldStatus.SomeFieldsSelected:
+                    case TableMapping.FieldStatus.Some:
                         row.Cells[(Int32)TableMappingColumn.FieldMapping].Value = Properties.Resources.SomeFieldsMapped;
                         row.Cells[(Int32)TableMappingColumn.FieldMapping].Style.BackColor = Color.FromArgb(255, 255, 157);
                         row.Cells[(Int32)TableMappingColumn.FieldMapping].Style.SelectionBackColor = row.Cells[(Int32)TableMappingColumn.FieldMapping].Style.BackColor;
                         break;
-                    case TableMapping.FieldStatus.AllFieldsSelected:
+                    case TableMapping.FieldStatus.All:
                         row.Cells[(Int32)TableMappingColumn.FieldMapping].Value = Properties.Resources.AllFieldsMapped;
                         row.Cells[(Int32)TableMappingColumn.FieldMapping].Style.BackColor = Color.FromArgb(170, 255, 170);
                         row.Cells[(Int32)TableMappingColumn.FieldMapping].Style.SelectionBackColor = row.Cells[(Int32)TableMappingColumn.FieldMapping].Style.BackColor;
@@ -576,17 +575,17 @@ namespace zenmeVel.Controls.Special
                 {
                     switch (mapping.GetFieldStatus(destination.GetSchemaTable(true)))
                     {
-                        case TableMapping.FieldStatus.NoFieldsSelected:
+                        case TableMapping.FieldStatus.None:
                             row.Cells[(Int32)TableMappingColumn.FieldMapping].Value = Properties.Resources.NoFieldsMapped;
                             row.Cells[(Int32)TableMappingColumn.FieldMapping].Style.BackColor = Color.FromArgb(255, 170, 170);
                             row.Cells[(Int32)TableMappingColumn.FieldMapping].Style.SelectionBackColor = row.Cells[(Int32)TableMappingColumn.FieldMapping].Style.BackColor;
                             break;
-                        case TableMapping.FieldStatus.SomeFieldsSelected:
+                        case TableMapping.FieldStatus.Some:
                             row.Cells[(Int32)TableMappingColumn.FieldMapping].Value = Properties.Resources.SomeFieldsMapped;
                             row.Cells[(Int32)TableMappingColumn.FieldMapping].Style.BackColor = Color.FromArgb(255, 255, 157);
                             row.Cells[(Int32)TableMappingColumn.FieldMapping].Style.SelectionBackColor = row.Cells[(Int32)TableMappingColumn.FieldMapping].Style.BackColor;
                             break;
-                        case TableMapping.FieldStatus.AllFieldsSelected:
+                        case TableMapping.FieldStatus.All:
                             row.Cells[(Int32)TableMappingColumn.FieldMapping].Value = Properties.Resources.AllFieldsMapped;
                             row.Cells[(Int32)TableMappingColumn.FieldMapping].Style.BackColor = Color.FromArgb(170, 255, 170);
                             row.Cells[(Int32)TableMappingColumn.FieldMapping].Style.SelectionBackColor = row.Cells[(Int32)TableMappingColumn.FieldMapping].Style.BackColor;
@@ -1249,6 +1248,29 @@ namespace zenmeVel.Controls.Special
             else
             {
                 this.InitTableMappingRowNormal(row, null, mapping.DataDestination);
+            }
+        }
+
+        /// <summary>
+        /// The Source link opens the list of source tables under the cell; the Unmap link removes
+        /// the row's mapping.
+        /// </summary>
+        private void mappingGridView_CellContentClick(object sender, DataGridViewCellEventArgs e)
+        {
+            if (e.RowIndex < 0)
+                return;
+            DataGridViewRow row = this.mappingGridView.Rows[e.RowIndex];
+            if (e.ColumnIndex == (Int32)TableMappingColumn.Source && !(copyProfile.CopyMode is ExportCopyMode))
+            {
+                Rectangle cell = this.mappingGridView.GetCellDisplayRectangle(e.ColumnIndex, e.RowIndex, false);
+                ChildsPopUpWindow window = new ChildsPopUpWindow(this.mappingGridView.PointToScreen(new Point(cell.Left, cell.Bottom)), this.sourceTables);
+                window.Tag = row;
+                window.TableSelected += new ChildsPopUpWindow.TableSelectedHandler(window_TableSelected);
+                window.Show(this.FindForm());
+            }
+            else if (e.ColumnIndex == (Int32)TableMappingColumn.Unmap && row.Tag is TableMapping)
+            {
+                this.UnmapSingleRow(row, (TableMapping)row.Tag);
             }
         }
 

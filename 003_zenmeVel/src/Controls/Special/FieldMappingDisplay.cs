@@ -129,11 +129,11 @@ namespace zenmeVel.Controls.Special
         {
             // Set backgroundcolor
             Color statusColor = this.greenColor;
-            if (this.fieldStatus == dbStructure.FieldStatus.AllFieldsMissing)
+            if (this.fieldStatus == dbStructure.FieldStatus.None)
             {
                 statusColor = this.redColor;
             }
-            else if (this.fieldStatus == dbStructure.FieldStatus.SomethingMissing)
+            else if (this.fieldStatus == dbStructure.FieldStatus.Some)
             {
                 statusColor = this.orangeColor;
             }
