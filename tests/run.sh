@@ -24,4 +24,4 @@ real_home="$HOME"
 test_home="$(mktemp -d)"
 trap 'rm -rf "$test_home"; bash tests/mariadb.sh stop >/dev/null' EXIT
 HOME="$test_home" DOTNET_CLI_HOME="$real_home" NUGET_PACKAGES="${NUGET_PACKAGES:-$real_home/.nuget/packages}" \
-  MONO_IOMAP=all xvfb-run -a dotnet test tests/zenmeVel.Tests --no-build -nologo
+  MONO_IOMAP=all xvfb-run -a dotnet test tests/zenmeVel.Tests --no-build -nologo --blame-hang-timeout 10m --blame-hang-dump-type none

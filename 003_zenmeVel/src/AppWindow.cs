@@ -29,6 +29,8 @@ namespace zenmeVel
         public AppWindow(string fileToOpen)
         {
             InitializeComponent();
+            // The wizard fills what the ribbon and the status bar of the base window leave free.
+            copyControl.BringToFront();
             this.fileToOpen = fileToOpen;
             this.Text = App.AssemblyProduct + " " + App.AssemblyVersion;
 

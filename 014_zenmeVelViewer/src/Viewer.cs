@@ -7,19 +7,16 @@ using zenmeVel.Controls.Special;
 using zenmeVel.dbEngine;
 using zenmeVel.dbEngine.Configuration;
 using zenmeVel.dbEngine.Profiles;
-using zenmeVel.Controls.Parser;
 using zenmeVel.Windows;
 using zenmeVel.ModuleInterface.Interfaces.Nodes;
-using zenmeVel.ModuleInterface.Interfaces.Nodes.Features.Queryable;
 using zenmeVel.ModuleInterface.Interfaces.Nodes.Features.SQL;
-using zenmeVel.ModuleInterface.Interfaces.CopyProcess;
+using zenmeVel.ModuleInterface.Interfaces.DataObject.CopyProcess;
 using zenmeVel.ModuleInterface.Interfaces.DataObject;
 using zenmeVel.ModuleInterface.Interfaces.Module;
 using zenmeVel.Viewer.Properties;
 using Elegant.Ui;
 using zenmeVel.ModuleInterface.Interfaces.DataObject.Viewer;
 using zenmeVel.ModuleInterface.Classes.Support;
-using zenmeVel.ModuleInterface.Classes.Support.CopyProcess;
 using zenmeVel.dbEngine.CopyProcess;
 using zenmeVel.ModuleInterface.Classes.Support.Results;
 using zenmeVel.ModuleInterface.Classes.Server;
@@ -53,8 +50,8 @@ namespace zenmeVel.Viewer
         /// </summary>
         private ulong? tableRows = 0;
         /// <summary>
-        /// Holds the most recently loaded table, whichever tab is selected. Nothing here updates it
-        /// when the user switches tabs.
+        /// Holds the table of the selected tab. Switching tabs updates it, together with the filter
+        /// and the row count.
         /// </summary>
         private IBrowseableDataTable table;
 
@@ -91,6 +88,28 @@ namespace zenmeVel.Viewer
 
             // tabPage1 gets its viewer control here, and this also creates the first filter.
             tabPage1.Controls.Add(CreateViewerControl());
+            tableTabControl.SelectedIndexChanged += new EventHandler(tableTabControl_SelectedIndexChanged);
+
+            // Until a table is loaded, the commands that act on it stay off.
+            EnableToolbar(false);
+            EnableLimitCommands(false);
+        }
+
+        /// <summary>
+        /// The commands act on the selected tab: its table, its filter and its row count.
+        /// </summary>
+        private void tableTabControl_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            ViewerControl viewControl = getActiveViewerControl();
+            if (viewControl == null || viewControl.BrowseableTable == null)
+                return;
+            table = viewControl.BrowseableTable;
+            filter = viewControl.Filter;
+            if (tableTabControl.SelectedTab.Tag is SelectResult)
+                RefreshTableRowInformation(tableTabControl.SelectedTab.Tag as SelectResult);
+            LoadFilter();
+            EnableToolbar(true);
+            EnableLimitCommands(filter.LimitEnabled);
         }
 
         private void OpenSQLEditor_Executed(object sender, CommandExecutedEventArgs e)
@@ -420,7 +439,7 @@ namespace zenmeVel.Viewer
             newViewerControl.ReloadRequired += new EventHandler(newViewerControl_ReloadRequired);
             newViewerControl.ChangesOccured += new EventHandler(newViewerControl_ChangesOccured);
             newViewerControl.Dock = System.Windows.Forms.DockStyle.Fill;
-            // A single filter is shared by the whole window. Every new viewer control, including
+            // The window holds the filter of the selected tab. Every new viewer control, including
             // the one in a new tab, starts paging from a fresh Filter.
             this.filter = new Filter();
             return newViewerControl;
@@ -464,6 +483,7 @@ namespace zenmeVel.Viewer
         private void RefreshTableRowInformation(SelectResult result)
         {
             SetStatusText(String.Format(Resources._0rowsselectedP, result.Selected));
+            tableTabControl.SelectedTab.Tag = result;
             // recordsBox shows "N/A" when the count is null.
             tableRows = result.TableRows;
             if (tableRows != null)
@@ -614,7 +634,7 @@ namespace zenmeVel.Viewer
 
         private void quickExporttableToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            // Exports the last loaded table through its own server, not the grid contents.
+            // Exports the selected tab's table through its own server, not the grid contents.
             if (table is IReadableDataTable)
             {
                 QuickExportWindow qExport = new QuickExportWindow(server, table as IReadableDataTable);

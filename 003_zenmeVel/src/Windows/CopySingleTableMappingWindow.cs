@@ -210,7 +210,7 @@ namespace zenmeVel.Windows
                 // reached. An unmapped row sets HalfFilledFields only once the status has left
                 // NoFields. HalfFilledFields then stays. Example: rows mapped, unmapped, mapped
                 // give AllFields, HalfFilledFields, HalfFilledFields.
-                FieldStatus newFieldStatus = FieldStatus.NoFields;
+                FieldStatus newFieldStatus = FieldStatus.None;
                 // Field mappings are rebuilt from the row tags, so rows left on no source are
                 // dropped from preferredMapping.
                 preferredMapping.RemoveAllFieldMappings();
@@ -222,17 +222,18 @@ namespace zenmeVel.Windows
                         //only add them if setup
                         preferredMapping.AddFieldMapping(fm);
                         //toggle field status accordingly
-                        if (newFieldStatus != FieldStatus.HalfFilledFields)
-                            newFieldStatus = FieldStatus.AllFields;
+                        if (newFieldStatus != FieldStatus.Some)
+                            newFieldStatus = FieldStatus.All;
                     }
                     else
                     {
-                        if (newFieldStatus != FieldStatus.NoFields)
-                            newFieldStatus = FieldStatus.HalfFilledFields;
+                        if (newFieldStatus != FieldStatus.None)
+                            newFieldStatus = FieldStatus.Some;
                     }
                 }
 
                 //return wanted status
+                fieldStatus = newFieldStatus;
                 return newFieldStatus;
             }
         }
@@ -547,15 +548,15 @@ namespace zenmeVel.Windows
             //halffilled
             if (cnt == 0)
             {
-                fieldMappingDisplay.FieldStatus = FieldStatus.NoFields;
+                fieldMappingDisplay.FieldStatus = FieldStatus.None;
             }
             else if (cnt < fieldMappingGrid.Rows.Count)
             {
-                fieldMappingDisplay.FieldStatus = FieldStatus.HalfFilledFields;
+                fieldMappingDisplay.FieldStatus = FieldStatus.Some;
             }
             else
             {
-                fieldMappingDisplay.FieldStatus = FieldStatus.AllFields;
+                fieldMappingDisplay.FieldStatus = FieldStatus.All;
             }
         }
 
@@ -675,7 +676,7 @@ namespace zenmeVel.Windows
                 {
                     ReplacementTableWindow rtWindow = new ReplacementTableWindow(fm.Source as ReplacementSource,
                                                                                  sourceSchema.Columns,
-                                                                                 e.RowIndex);
+                                                                                 Math.Max(0, sourceSchema.Columns.IndexOf(fm.Destination)));
                     rtWindow.ShowDialog();
                     //update the link column for this row
                     SetOptionsColumn(fieldMappingGrid.Rows[e.RowIndex], fm);
@@ -727,7 +728,7 @@ namespace zenmeVel.Windows
                 else if (fm.Source is SplitSource)
                 {
                     FieldSplitWindow fsWindow = new FieldSplitWindow(fm.Source as SplitSource,
-                                                                     sourceSchema.Columns, e.RowIndex);
+                                                                     sourceSchema.Columns, Math.Max(0, sourceSchema.Columns.IndexOf(fm.Destination)));
                     fsWindow.ShowDialog();
                     SetOptionsColumn(fieldMappingGrid.Rows[e.RowIndex], fm);
                 }
@@ -933,7 +934,7 @@ namespace zenmeVel.Windows
             this.fieldMappingDisplay.AccessibleName = null;
             resources.ApplyResources(this.fieldMappingDisplay, "fieldMappingDisplay");
             this.fieldMappingDisplay.BackgroundImage = null;
-            this.fieldMappingDisplay.FieldStatus = zenmeVel.dbEngine.Profiles.TableMapping.FieldStatus.NoFields;
+            this.fieldMappingDisplay.FieldStatus = zenmeVel.dbEngine.Profiles.TableMapping.FieldStatus.None;
             this.fieldMappingDisplay.Font = null;
             this.fieldMappingDisplay.Name = "fieldMappingDisplay";
             // 

@@ -4,8 +4,6 @@ using System.ComponentModel;
 using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
-using zenmeVel.ModuleInterface.Clients;
-using zenmeVel.ModuleInterface.Interfaces.Config;
 using zenmeVel.ModuleInterface.Interfaces.Module;
 using zenmeVel.ModuleInterface.Interfaces.Nodes;
 using zenmeVel.dbEngine.CopyModes;

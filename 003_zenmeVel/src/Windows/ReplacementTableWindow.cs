@@ -6,7 +6,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using zenmeVel.CommonUtils.Utilities;
 using zenmeVel.Controls.DataGridViewEx;
-using zenmeVel.dbEngine.Profiles.FieldMapping;
+using ReplacementSource = zenmeVel.dbEngine.Profiles.FieldMapping.ReplacementSource;
 using zenmeVel.Properties;
 
 namespace zenmeVel.Windows
@@ -175,22 +175,22 @@ namespace zenmeVel.Windows
                     switch (op.SourceType)
                     {
                         case ReplacementSource.SourceTypes.Text:
-                            replacementTable.Rows[e.RowIndex].Cells[(int)Columns.CompareWith] = new DataGridViewTextBoxCell();
+                            replacementTable.Rows[e.RowIndex].SetCell((int)Columns.CompareWith, new DataGridViewTextBoxCell());
                             replacementTable.Rows[e.RowIndex].Cells[(int)Columns.CompareWith].Value = single.Text;
                             break;
                         case ReplacementSource.SourceTypes.Number:
-                            replacementTable.Rows[e.RowIndex].Cells[(int)Columns.CompareWith] = new DataGridViewTextBoxCell();
+                            replacementTable.Rows[e.RowIndex].SetCell((int)Columns.CompareWith, new DataGridViewTextBoxCell());
                             replacementTable.Rows[e.RowIndex].Cells[(int)Columns.CompareWith].Value = single.Number;
                             break;
                         case ReplacementSource.SourceTypes.DateTime:
-                            replacementTable.Rows[e.RowIndex].Cells[(int)Columns.CompareWith] = new CalendarCell();
+                            replacementTable.Rows[e.RowIndex].SetCell((int)Columns.CompareWith, new CalendarCell());
                             replacementTable.Rows[e.RowIndex].Cells[(int)Columns.CompareWith].Value = single.DateTime;
                             break;
                         case ReplacementSource.SourceTypes.Intervall:
                             DataGridViewLinkCell l = new DataGridViewLinkCell();
                             l.Tag = single.Interval;
                             l.Value = GetIntervallString(single.Interval.First, single.Interval.Second);
-                            replacementTable.Rows[e.RowIndex].Cells[(int)Columns.CompareWith] = l;
+                            replacementTable.Rows[e.RowIndex].SetCell((int)Columns.CompareWith, l);
                             break;
                         case ReplacementSource.SourceTypes.Null:
                             DataGridViewTextBoxCell tb = new DataGridViewTextBoxCell();
@@ -199,7 +199,7 @@ namespace zenmeVel.Windows
                             tb.Value = "";
                             tb.Style.BackColor = SystemColors.Control;
                             tb.Style.SelectionBackColor = SystemColors.Control;
-                            replacementTable.Rows[e.RowIndex].Cells[(int)Columns.CompareWith] = tb;
+                            replacementTable.Rows[e.RowIndex].SetCell((int)Columns.CompareWith, tb);
                             replacementTable.Rows[e.RowIndex].Cells[(int)Columns.CompareWith].ReadOnly = true;
                             break;
                     }
@@ -537,7 +537,7 @@ namespace zenmeVel.Windows
 
             public override int GetHashCode()
             {
-                return (int) op 
+                return (int) op.GetValueOrDefault() 
                     ^ (int) sourceType;
             }
 
@@ -566,23 +566,23 @@ namespace zenmeVel.Windows
                 {
                     case ReplacementSource.Operators.Equal:
                         return Resources.Equal;
-                    case ReplacementSource.Operators.NotEqual:
+                    case ReplacementSource.Operators.Unequal:
                         return Resources.Unequal;
-                    case ReplacementSource.Operators.Larger:
+                    case ReplacementSource.Operators.Greater:
                         return Resources.Larger;
-                    case ReplacementSource.Operators.Smaller:
+                    case ReplacementSource.Operators.Lesser:
                         return Resources.Smaller;
-                    case ReplacementSource.Operators.LargerEqual:
+                    case ReplacementSource.Operators.GreaterEqual:
                         return Resources.LargerEqual;
-                    case ReplacementSource.Operators.SmallerEqual:
+                    case ReplacementSource.Operators.LesserEqual:
                         return Resources.SmallerEqual;
                     case ReplacementSource.Operators.Contains:
                         return Resources.Contains;
-                    case ReplacementSource.Operators.StartsWith:
+                    case ReplacementSource.Operators.Starts:
                         return Resources.Starts;
-                    case ReplacementSource.Operators.EndsWith:
+                    case ReplacementSource.Operators.Ends:
                         return Resources.Ends;
-                    case ReplacementSource.Operators.Wildcard:
+                    case ReplacementSource.Operators.Intervall:
                         return Resources.xPPPy;
                     case ReplacementSource.Operators.IsNull:
                         return Resources.IsNULL;

@@ -42,7 +42,9 @@ namespace zenmeVel.dbEngine.Configuration
 
       // Only the top level is watched; changes are not raised as content, just as a signal that
       // the folder must be reread.
-      fileSystemWatcher = new FileSystemWatcher(FullPath, "*.*");
+      // The watcher is given the path with the platform's separators: where "\\" is no
+      // separator, a watcher on the written path would see no change.
+      fileSystemWatcher = new FileSystemWatcher(FullPath.Replace('\\', Path.DirectorySeparatorChar), "*.*");
       fileSystemWatcher.IncludeSubdirectories = false;
       fileSystemWatcher.Created += new System.IO.FileSystemEventHandler(fileSystemWatcher_Created);
       fileSystemWatcher.Deleted += new System.IO.FileSystemEventHandler(fileSystemWatcher_Deleted);

@@ -41,7 +41,9 @@ namespace zenmeVel.dbEngine.Configuration
       if (!this.fullPath.EndsWith("\\"))
         this.fullPath += "\\";
 
-      fileSystemWatcher = new FileSystemWatcher(FullPath, "*.*");
+      // The watcher is given the path with the platform's separators: where "\\" is no
+      // separator, a watcher on the written path would see no change.
+      fileSystemWatcher = new FileSystemWatcher(FullPath.Replace('\\', Path.DirectorySeparatorChar), "*.*");
       fileSystemWatcher.IncludeSubdirectories = false;
       fileSystemWatcher.Created += new System.IO.FileSystemEventHandler(fileSystemWatcher_Created);
       fileSystemWatcher.Deleted += new System.IO.FileSystemEventHandler(fileSystemWatcher_Deleted);

@@ -6,6 +6,7 @@ using zenmeVel.dbEngine.Profiles;
 using zenmeVel.ModuleInterface.Interfaces.Module;
 using zenmeVel.ModuleInterface.Interfaces.Nodes;
 using zenmeVel.ModuleInterface.Interfaces.DataObject;
+using zenmeVel.ModuleInterface.Interfaces.DataObject.Viewer;
 using zenmeVel.Windows;
 using System.Drawing;
 using zenmeVel.Logging;
@@ -17,6 +18,7 @@ using zenmeVel.ModuleInterface.Classes.Server;
 using zenmeVel.ModuleInterface.Classes.CopyProcess.Export;
 using zenmeVel.ModuleInterface.Classes.CopyProcess;
 using zenmeVel.ModuleInterface.Interfaces.DataObject.CopyProcess;
+using zenmeVel.Controls.DataGridViewEx;
 
 namespace zenmeVel.Controls.Special
 {
@@ -109,8 +111,7 @@ namespace zenmeVel.Controls.Special
             if (!Equals(tableParent, this.sourceTableParent) ||
                 !Equals(server, this.copyProfile.ServerA.Server))
             {
-                this.currentStep = Steps.Connections;
-                this.ResetToLevel(this.currentStep);
+                this.ResetToLevel(Steps.Connections);
                 
                 
                 // Without an explicit table parent, a server that is itself an ITableParent serves
@@ -175,8 +176,7 @@ namespace zenmeVel.Controls.Special
             if (!Equals(tableParent, this.destinationTableParent) ||
                 !Equals(server, this.copyProfile.ServerB.Server))
             {
-                this.currentStep = Steps.Connections;
-                this.ResetToLevel(this.currentStep);
+                this.ResetToLevel(Steps.Connections);
                
                 if( tableParent != null )
                 {
@@ -333,7 +333,7 @@ namespace zenmeVel.Controls.Special
             // instead. InitTableMappingRowNormal swaps both back.
             if (!(row.Cells[(Int32)TableMappingColumn.Source] is DataGridViewTextBoxCell))
             {
-                row.Cells[(Int32)TableMappingColumn.Source] = new DataGridViewTextBoxCell();
+                row.SetCell((Int32)TableMappingColumn.Source, new DataGridViewTextBoxCell());
             }
             // The source cell Tag holds the row's fixed table. InitTableMappingGrid,
             // ToogleExportRow and the context menu actions read it.
@@ -380,7 +380,7 @@ namespace zenmeVel.Controls.Special
 
             if (!(row.Cells[(Int32)TableMappingColumn.Destination] is DataGridViewLinkCell))
             {
-                row.Cells[(Int32)TableMappingColumn.Destination] = new DataGridViewLinkCell();
+                row.SetCell((Int32)TableMappingColumn.Destination, new DataGridViewLinkCell());
             }
 
             if (mapping != null)
@@ -492,7 +492,7 @@ namespace zenmeVel.Controls.Special
             // its column, and the destination becomes a read-only text cell.
             if (!(row.Cells[(Int32)TableMappingColumn.Source] is DataGridViewLinkCell))
             {
-                row.Cells[(Int32)TableMappingColumn.Source] = new DataGridViewLinkCell();
+                row.SetCell((Int32)TableMappingColumn.Source, new DataGridViewLinkCell());
             }
 
             if (mapping != null)
@@ -542,7 +542,7 @@ namespace zenmeVel.Controls.Special
 
             if (!(row.Cells[(Int32)TableMappingColumn.Destination] is DataGridViewTextBoxCell))
             {
-                row.Cells[(Int32)TableMappingColumn.Destination] = new DataGridViewTextBoxCell();
+                row.SetCell((Int32)TableMappingColumn.Destination, new DataGridViewTextBoxCell());
             }
             // The destination cell Tag holds the row's fixed table. InitTableMappingGrid and
             // window_TableSelected rely on it being an IDataTable.
@@ -1272,6 +1272,48 @@ namespace zenmeVel.Controls.Special
             {
                 this.UnmapSingleRow(row, (TableMapping)row.Tag);
             }
+            else if (e.ColumnIndex == (Int32)TableMappingColumn.FieldMapping && row.Tag is TableMapping)
+            {
+                CopySingleTableMappingWindow window = new CopySingleTableMappingWindow(copyProfile, (TableMapping)row.Tag);
+                if (window.ShowDialog(this.FindForm()) == DialogResult.OK)
+                {
+                    window.Save();
+                }
+                // The field status and the primary warning of the row follow the edited mapping.
+                this.InitTableMappingRow(row, (TableMapping)row.Tag);
+            }
+            else if (e.ColumnIndex == (Int32)TableMappingColumn.Filter && row.Tag is TableMapping && ((TableMapping)row.Tag).DataSource is IFilterReadableDataTable)
+            {
+                // The filter is the native where clause of the source; an empty one reads all rows.
+                TableMapping mapping = (TableMapping)row.Tag;
+                InputBox box = new InputBox(Properties.Resources.SourceFilter, Properties.Resources.SourceFilterWhere, mapping.SourceFilter.Where, true);
+                if (box.ShowDialog(this.FindForm()) == DialogResult.OK)
+                {
+                    mapping.SourceFilter.Where = box.Value;
+                    this.InitTableMappingRow(row, mapping);
+                }
+            }
+            else if (e.ColumnIndex == (Int32)TableMappingColumn.SourceIcon && row.Tag is TableMapping && ((TableMapping)row.Tag).DataSource is IBrowseableDataTable)
+            {
+                App.StartViewer(this.copyProfile.ServerA.Server, (IBrowseableDataTable)((TableMapping)row.Tag).DataSource);
+            }
+            else if (e.ColumnIndex == (Int32)TableMappingColumn.DestinationIcon && row.Tag is TableMapping && ((TableMapping)row.Tag).DataDestination is IBrowseableDataTable)
+            {
+                App.StartViewer(this.copyProfile.ServerB.Server, (IBrowseableDataTable)((TableMapping)row.Tag).DataDestination);
+            }
+            else if (e.ColumnIndex == (Int32)TableMappingColumn.Destination && row.Tag is TableMapping && ((TableMapping)row.Tag).DataDestination is VirtualTable)
+            {
+                // An export target is named by the user; date parts in brackets are filled in at
+                // the copy.
+                VirtualTable destination = (VirtualTable)((TableMapping)row.Tag).DataDestination;
+                Rectangle cell = this.mappingGridView.GetCellDisplayRectangle(e.ColumnIndex, e.RowIndex, false);
+                TableNamePopUpWindow window = new TableNamePopUpWindow(destination.ToString(), this.mappingGridView.PointToScreen(new Point(cell.Left, cell.Bottom)));
+                if (window.ShowDialog(this.FindForm()) == DialogResult.OK && window.TableName.Trim() != "")
+                {
+                    destination.VirtualName = window.TableName.Trim();
+                    this.InitTableMappingRow(row, (TableMapping)row.Tag);
+                }
+            }
         }
 
         /// <summary>
@@ -1491,7 +1533,7 @@ namespace zenmeVel.Controls.Special
                 return;
             }
 
-            if ((Boolean)row.Cells[(Int32)TableMappingColumn.Export].Value || !(row.Tag is TableMapping))
+            if (!(row.Tag is TableMapping))
             {
                 this.MapExportRow(row, source);
             }

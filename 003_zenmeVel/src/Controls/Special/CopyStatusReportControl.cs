@@ -45,6 +45,7 @@ namespace zenmeVel.Controls.Special
         private CopyStatus started = CopyStatus.NotStarted;
 
         private ListView mappingList;
+        private Panel bottomPanel;
         private ProgressBar progressBar;
         private Label statusLabel;
         private LogButton logButton;
@@ -180,12 +181,21 @@ namespace zenmeVel.Controls.Special
         /// </summary>
         private void timer_Tick(object sender, EventArgs e)
         {
-            CopyProcessEngine.MappingStatus status = process.GetMappingStatus();
-            if (status == null)
+            CopyProcessEngine.MappingStatus status;
+            try
+            {
+                status = process.GetMappingStatus();
+            }
+            catch (NullReferenceException)
+            {
+                // The process marks itself working a moment before it has a mapping to report.
+                return;
+            }
+            if (status == null || status.Mapping == null)
             {
                 return;
             }
-            statusLabel.Text = status.Mapping + ": " + status.RowsProceeded + (status.RowCount.HasValue ? " / " + status.RowCount.Value : "") + " records";
+            statusLabel.Text = status.Mapping.DataSource + " -> " + status.Mapping.DataDestination + ": " + status.RowsProceeded + (status.RowCount.HasValue ? " / " + status.RowCount.Value : "") + " records";
             if (status.RowCount.HasValue && status.RowCount.Value > 0)
             {
                 progressBar.Value = (int)Math.Min(progressBar.Maximum, status.RowsProceeded * progressBar.Maximum / status.RowCount.Value);
@@ -195,35 +205,42 @@ namespace zenmeVel.Controls.Special
         private void InitializeComponent()
         {
             this.mappingList = new ListView();
+            this.bottomPanel = new Panel();
             this.progressBar = new ProgressBar();
             this.statusLabel = new Label();
             this.logButton = new LogButton();
             this.timer = new Timer();
+            this.bottomPanel.SuspendLayout();
             this.SuspendLayout();
-            this.mappingList.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
             this.mappingList.Columns.Add("Source", 220);
             this.mappingList.Columns.Add("Destination", 220);
             this.mappingList.Columns.Add("Status", 260);
+            this.mappingList.Dock = DockStyle.Fill;
             this.mappingList.FullRowSelect = true;
-            this.mappingList.Location = new System.Drawing.Point(8, 8);
-            this.mappingList.Size = new System.Drawing.Size(764, 340);
             this.mappingList.View = View.Details;
-            this.progressBar.Anchor = AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-            this.progressBar.Location = new System.Drawing.Point(8, 356);
-            this.progressBar.Size = new System.Drawing.Size(764, 20);
-            this.statusLabel.Anchor = AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-            this.statusLabel.Location = new System.Drawing.Point(8, 384);
-            this.statusLabel.Size = new System.Drawing.Size(640, 20);
-            this.logButton.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
-            this.logButton.Location = new System.Drawing.Point(652, 380);
+            // The progress bar, the status text and the log button stay below the list.
+            this.bottomPanel.Dock = DockStyle.Bottom;
+            this.bottomPanel.Height = 58;
+            this.progressBar.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+            this.progressBar.Location = new System.Drawing.Point(0, 6);
+            this.progressBar.Size = new System.Drawing.Size(780, 20);
+            this.statusLabel.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+            this.statusLabel.AutoEllipsis = true;
+            this.statusLabel.Location = new System.Drawing.Point(0, 34);
+            this.statusLabel.Size = new System.Drawing.Size(690, 20);
+            this.logButton.Anchor = AnchorStyles.Top | AnchorStyles.Right;
+            this.logButton.Location = new System.Drawing.Point(705, 32);
             this.logButton.Visible = false;
+            this.bottomPanel.Controls.Add(this.progressBar);
+            this.bottomPanel.Controls.Add(this.statusLabel);
+            this.bottomPanel.Controls.Add(this.logButton);
+            this.bottomPanel.Size = new System.Drawing.Size(780, 58);
             this.timer.Interval = 500;
             this.timer.Tick += new EventHandler(this.timer_Tick);
             this.Controls.Add(this.mappingList);
-            this.Controls.Add(this.progressBar);
-            this.Controls.Add(this.statusLabel);
-            this.Controls.Add(this.logButton);
+            this.Controls.Add(this.bottomPanel);
             this.Size = new System.Drawing.Size(780, 412);
+            this.bottomPanel.ResumeLayout(false);
             this.ResumeLayout(false);
         }
     }

@@ -4,7 +4,6 @@ using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Drawing;
 using System.IO;
-using Logging;
 using System.Windows.Forms;
 using zenmeVel.ModuleInterface.Interfaces;
 using zenmeVel.ModuleInterface.Interfaces.Nodes;

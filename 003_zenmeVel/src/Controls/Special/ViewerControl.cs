@@ -7,7 +7,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using zenmeVel.CommonUtils.Utilities;
 using zenmeVel.ModuleInterface.Classes.Support;
-using zenmeVel.ModuleInterface.Classes.Support.Filter;
+using static zenmeVel.ModuleInterface.Classes.Support.Filter;
 using zenmeVel.ModuleInterface.Classes.Support.Results;
 using zenmeVel.ModuleInterface.Interfaces.DataObject;
 using zenmeVel.ModuleInterface.Interfaces.DataObject.CopyProcess;
@@ -86,6 +86,8 @@ namespace zenmeVel.Controls.Special
 			if (dataSchemaTable == null) {
 				throw new NullReferenceException ();
 			}
+			// Unbound first: Mono's grid keeps the rows of the old table when its columns change.
+			grid.DataSource = null;
 			grid.Columns.Clear ();
 			sourceFilterBox.Items.Clear ();
 			filterListTree.Nodes.Clear ();
@@ -101,13 +103,12 @@ namespace zenmeVel.Controls.Special
 				} else if (col.DataType == typeof(byte[])) {
 					colNew = new DataGridViewLinkColumn ();
 					colNew.DefaultCellStyle = grid.DefaultCellStyle.Clone ();
-					(colNew as DataGridViewLinkColumn).VisitedLinkColor = (colNew as DataGridViewLinkColumn).LinkColor;
 				} else {
 					colNew = new DataGridViewTextBoxColumn ();
 					colNew.DefaultCellStyle = grid.DefaultCellStyle;
 				}
 				colNew.DataPropertyName = col.ColumnName;
-				colNew.DefaultHeaderCellType = typeof(zenmeVel.Controls.DataGridViewEx.TextAndImageCell);
+				colNew.HeaderCell = new TextAndImageCell ();
 				colNew.HeaderText = col.ColumnName;
 				// Null and DBNull cells are shown empty. CellFormatting marks them with a tinted
 				// background instead.
@@ -116,6 +117,10 @@ namespace zenmeVel.Controls.Special
 				// with Filter.SortColumn and Filter.SortMode, and the glyph is set in ReloadTable.
 				colNew.SortMode = DataGridViewColumnSortMode.Programmatic;
 				grid.Columns.Add (colNew);
+				// The link colour is set once the column is in the grid.
+				if (colNew is DataGridViewLinkColumn) {
+					(colNew as DataGridViewLinkColumn).VisitedLinkColor = (colNew as DataGridViewLinkColumn).LinkColor;
+				}
 				sourceFilterBox.Items.Add (col.ColumnName);
 				// Primary-key columns get an icon in their TextAndImageCell header.
 				if (dataSchemaTable.IsPrimaryColumn (col)) {
@@ -246,7 +251,12 @@ namespace zenmeVel.Controls.Special
 				}
 			}
 			foreach (DataGridViewRow row in rows) {
-				grid.Rows.Remove (row);
+				// Mono's grid keeps the data row of a removed bound row, so it is deleted from its table.
+				if (row.DataBoundItem is DataRowView) {
+					(row.DataBoundItem as DataRowView).Delete ();
+				} else {
+					grid.Rows.Remove (row);
+				}
 			}
 		}
 
@@ -436,6 +446,20 @@ namespace zenmeVel.Controls.Special
 			}
 		}
 
+		/// <summary>
+		/// The table shown, or null.
+		/// </summary>
+		public IBrowseableDataTable BrowseableTable {
+			get { return browseableTable; }
+		}
+
+		/// <summary>
+		/// The filter of the last load.
+		/// </summary>
+		public Filter Filter {
+			get { return filter; }
+		}
+
 		public DataTable GetCurrentDataTable ()
 		{
 			if (!(grid.DataSource is System.Data.DataTable)) {
@@ -542,6 +566,9 @@ namespace zenmeVel.Controls.Special
 			}
 			SetTableName (browseableTable);
 			try {
+				// The grid is bound again after the fill: Mono's grid loses the rows of a table
+				// refilled while bound.
+				grid.DataSource = null;
 				var result = browseableTable.FillSchemaTableWithData (dataSchemaTable, filter);
 				if (browseableTable is IEditBrowseableDataTable) {
 					grid.ReadOnly = false;
@@ -557,10 +584,10 @@ namespace zenmeVel.Controls.Special
 				foreach (DataGridViewColumn col in grid.Columns) {
 					if (col.DataPropertyName == filter.SortColumn) {
 						switch (filter.SortMode) {
-						case Filter.SortingMode.Ascending:
+						case Filter.SortingMode.Asc:
 							col.HeaderCell.SortGlyphDirection = SortOrder.Ascending;
 							break;
-						case Filter.SortingMode.Descending:
+						case Filter.SortingMode.Desc:
 							col.HeaderCell.SortGlyphDirection = SortOrder.Descending;
 							break;
 						default:
@@ -702,14 +729,14 @@ namespace zenmeVel.Controls.Special
 			// The mode cycles None → Ascending → Descending → None. It continues from the current
 			// mode even when a different column is clicked.
 			switch (filter.SortMode) {
-			case Filter.SortingMode.Ascending:
-				filter.SortMode = Filter.SortingMode.Descending;
+			case Filter.SortingMode.Asc:
+				filter.SortMode = Filter.SortingMode.Desc;
 				break;
-			case Filter.SortingMode.Descending:
+			case Filter.SortingMode.Desc:
 				filter.SortMode = Filter.SortingMode.None;
 				break;
 			default:
-				filter.SortMode = Filter.SortingMode.Ascending;
+				filter.SortMode = Filter.SortingMode.Asc;
 				break;
 			}
 			ReloadTable (filter);

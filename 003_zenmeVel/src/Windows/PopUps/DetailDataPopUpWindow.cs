@@ -34,6 +34,8 @@ namespace zenmeVel.Windows.PopUps
 
         private void fieldDetailsTextBox_TextChanged(object sender, EventArgs e)
         {
+            if (fieldDetailsTextBox.Tag == null)
+                return;
             try
             {
                 dontCloseWindow = true;
