@@ -685,7 +685,7 @@ namespace zenmeVel.Controls.Special
 
 		private void ShowDataDetailsWindow (DataGridViewCell cell)
 		{
-			if (cell == null || dataSchemaTable == null) {
+			if (cell == null || dataSchemaTable == null || browseableTable == null) {
 				return;
 			}
 			Type type = dataSchemaTable.Columns [cell.ColumnIndex].DataType;
