@@ -157,21 +157,6 @@ namespace zenmeVel.Tests
             }
         }
 
-        private class WindowContext : SynchronizationContext
-        {
-            private readonly Control window;
-
-            public WindowContext(Control window)
-            {
-                this.window = window;
-            }
-
-            public override void Post(SendOrPostCallback d, object state)
-            {
-                window.BeginInvoke(d, state);
-            }
-        }
-
         private static T OnUi<T>(Control control, Func<T> get)
         {
             return (T)control.Invoke(get);

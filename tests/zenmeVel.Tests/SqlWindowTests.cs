@@ -146,6 +146,7 @@ namespace zenmeVel.Tests
         {
             string store = Path.Combine(ModuleKit.NewFolder(), "store.lds");
             using (SQLWindow window = new SQLWindow())
+            using (WindowContext.Install(window))
             {
                 window.SQLExecutable = (ISQLExecutable)AccessWithPeople();
                 window.Show();
@@ -175,6 +176,7 @@ namespace zenmeVel.Tests
             string file = Path.Combine(folder, "people.csv");
             string job = Path.Combine(folder, "people.dbp");
             using (QuickExportWindow export = new QuickExportWindow(access, (IReadableDataTable)ModuleKit.Child(access, "people")))
+            using (WindowContext.Install(export))
             {
                 export.Show();
                 CopyStatusReportControl status = Export(export, ModuleKit.Server("CSV Data File", "file", folder));

@@ -47,5 +47,20 @@ namespace zenmeVel.dbEngine.Configuration
 		{
 			return Name;
 		}
+
+		/// <summary>
+		/// Bookmarks are named uniquely in their folder, so two bookmarks loaded from the same file
+		/// at different times are equal.
+		/// </summary>
+		public override bool Equals(object obj)
+		{
+			StoredBookmark other = obj as StoredBookmark;
+			return other != null && other.name == name;
+		}
+
+		public override int GetHashCode()
+		{
+			return name.GetHashCode();
+		}
 	}
 }

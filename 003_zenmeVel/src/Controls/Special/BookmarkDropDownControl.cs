@@ -701,6 +701,12 @@ namespace zenmeVel.Controls.Special
             {
                 components.Dispose();
             }
+            // A disposed list no longer follows the folder; its handler would run on the watcher's
+            // thread, as a disposed control has no window to post the call to.
+            if (disposing)
+            {
+                BookmarkManager.GetRoot().FolderInvalid -= folder_FolderInvalid;
+            }
             base.Dispose(disposing);
         }
         #endregion
