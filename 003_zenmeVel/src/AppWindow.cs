@@ -67,17 +67,12 @@ namespace zenmeVel
         }
 
         /// <summary>
-        /// Starts a new job in the given mode: the job is cleared, then a profile holding only the
-        /// mode (and the configured conversion options) is loaded, which goes on to the connection
-        /// step as the mode buttons do.
+        /// Starts a new job in the given mode, which goes on to the connection step as the mode
+        /// buttons do.
         /// </summary>
         private void NewJob(CopyMode mode)
         {
-            copyControl.NewJob();
-            CopyProfile profile = new CopyProfile();
-            profile.CopyConverterProfile = (ConverterProfile)((ICloneable)ConfigManager.GetConfigManager().GetProfile("converterProfile", typeof(ConverterProfile))).Clone();
-            profile.CopyMode = mode;
-            copyControl.LoadStoredProfile(new StoredProfile("Copy Job", profile));
+            copyControl.NewJob(mode);
         }
 
         private void NewTransferCopyJob_Executed(object sender, CommandExecutedEventArgs e)

@@ -71,6 +71,74 @@ namespace zenmeVel.Tests
         }
 
         [Fact]
+        public void NewJobInAModeTakesSourceAndDestinationFromTheBookmarkList()
+        {
+            LDSServer[] stores = Stores();
+            string source = "source " + Guid.NewGuid(), destination = "destination " + Guid.NewGuid();
+            BookmarkManager.GetRoot().AddStoredBookmark(new StoredBookmark(source, stores[0]));
+            BookmarkManager.GetRoot().AddStoredBookmark(new StoredBookmark(destination, stores[1]));
+            try
+            {
+                using (Host host = new Host())
+                {
+                    CopyControl wizard = host.Wizard;
+                    CopyMode mode = CopyCopyMode.GetTransferCopyMode();
+                    wizard.NewJob(mode);
+                    Assert.Same(mode, wizard.GetCurrentCopyProfile().CopyMode);
+                    Assert.True(Find<Panel>(wizard, "connectionPanel").Visible);
+
+                    Pick((Control)Get(wizard, "serverDatabaseSelectionControlA"), source);
+                    Pick((Control)Get(wizard, "serverDatabaseSelectionControlB"), destination);
+                    Assert.Equal(stores[0], wizard.GetCurrentCopyProfile().ServerA.Server);
+                    Assert.Equal(stores[1], wizard.GetCurrentCopyProfile().ServerB.Server);
+                    Call(wizard, "nextButton_Click", null, EventArgs.Empty);
+                    Assert.Equal("Mapping", Get(wizard, "currentStep").ToString());
+                }
+            }
+            finally
+            {
+                BookmarkManager.GetRoot().DeleteBookmark(source);
+                BookmarkManager.GetRoot().DeleteBookmark(destination);
+            }
+        }
+
+        [Fact]
+        public void JobFileDroppedOnTheMainWindowIsLoadedIntoTheWizard()
+        {
+            string folder;
+            LDSServer[] stores = Stores(out folder);
+            string name = "dropped " + Guid.NewGuid(), path = Path.Combine(folder, name + ".dbp");
+            ProfileManager.SaveWithCompletePath(path, new StoredProfile(name, Job(stores, CopyCopyMode.GetTransferCopyMode())));
+            AppWindow main = new AppWindow("");
+            try
+            {
+                main.Show();
+                DataObject files = new DataObject();
+                files.SetFileDropList(new System.Collections.Specialized.StringCollection { path });
+                typeof(Control).GetMethod("OnDragDrop", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(main, new object[] { new DragEventArgs(files, 0, 0, 0, DragDropEffects.Link, DragDropEffects.None) });
+                CopyProfile job = ((CopyControl)main.Controls["copyControl"]).GetCurrentCopyProfile();
+                Assert.Equal(stores[0], job.ServerA.Server);
+                Assert.Equal(1, job.GetTableMappingCount());
+                Assert.Contains(ProfileManager.GetRecentFolder().GetProfileEnumerator(), p => p.Name == name);
+            }
+            finally
+            {
+                ProfileManager.GetRecentFolder().DeleteProfile(name);
+                // The window's handlers stay on the static commands: take them off.
+                FieldInfo executed = typeof(Elegant.Ui.Command).GetField("Executed", BindingFlags.NonPublic | BindingFlags.Instance);
+                foreach (FieldInfo field in typeof(ApplicationCommands).GetFields(BindingFlags.Public | BindingFlags.Static))
+                {
+                    Delegate handlers = (Delegate)executed.GetValue(field.GetValue(null));
+                    foreach (Delegate handler in handlers.GetInvocationList().Where(h => h.Target == main))
+                        handlers = Delegate.Remove(handlers, handler);
+                    executed.SetValue(field.GetValue(null), handlers);
+                }
+                main.Dispose();
+            }
+        }
+
+        [Fact]
         public void SavedTransferJobWithValueReplacementsSplitAndMergeRunsToItsLog()
         {
             string folder;
@@ -263,6 +331,12 @@ namespace zenmeVel.Tests
                 context.Dispose();
                 form.Dispose();
             }
+        }
+
+        private static void Pick(Control selection, string bookmark)
+        {
+            ComboBox list = Find<ComboBox>(Find<BookmarkDropDownControl>(selection, "bookmarkDropDownControl"), "comboBox");
+            list.SelectedItem = list.Items.Cast<object>().Single(item => item.ToString() == bookmark);
         }
 
         private static T Find<T>(Control root, string name) where T : Control

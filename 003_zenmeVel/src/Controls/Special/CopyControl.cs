@@ -767,6 +767,21 @@ namespace zenmeVel.Controls.Special
         }
 
         /// <summary>
+        /// Starts a new job in the given mode, as the mode buttons do; nothing changes when the
+        /// user keeps the current job.
+        /// </summary>
+        public void NewJob(CopyMode mode)
+        {
+            this.NewJob();
+            if (currentStep != Steps.Mode)
+            {
+                return;
+            }
+            this.copyProfile.CopyMode = mode;
+            this.GotoStep(Steps.Connections);
+        }
+
+        /// <summary>
         /// Touches only copyProfile, not controls, so the constructor can call it before
         /// InitializeComponent. Each job gets its own Clone() of the configured converter profile,
         /// which ConvertOptionsWindow then edits.
