@@ -35,6 +35,8 @@ namespace zenmeVel.dbEngine.Configuration
 				// Without a resolver no external DTDs or entities are fetched while loading a
 				// profile file.
 				doc.XmlResolver = null;
+				// Values made of white space only, such as a split at a space, are kept.
+				doc.PreserveWhitespace = true;
 				doc.Load(path);
 				// Takes the first profile element anywhere in the document whose name attribute is
 				// non-empty; if none exists the cast yields null and the next line throws into the
@@ -89,6 +91,8 @@ namespace zenmeVel.dbEngine.Configuration
 			doc.AppendChild(profileElement);
 
 			profile.Profile.SaveXML(profileElement);
+			// Written without indentation, which Load would otherwise read into the values.
+			doc.PreserveWhitespace = true;
 
 			if (!Directory.Exists(Path.GetDirectoryName(path)))
 			{
