@@ -279,5 +279,41 @@ namespace zenmeVel.Tests
         {
             owner.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(owner, arguments);
         }
+
+        [Fact]
+        public void JobFileOpenedAgainAndFromTheRecentListKeepsASplitAtASpace()
+        {
+            string folder;
+            CopyProfile job = Job(Stores(out folder), CopyCopyMode.GetTransferCopyMode());
+            Set(job.First(), "first", new FM.SplitSource { SourceField = "fullname", NewlineSplit = false, StringSplit = true, StdInputString = " ", StdOutputString = "{0}" });
+            string name = "job " + Guid.NewGuid();
+            string path = Path.Combine(folder, "job.dbp");
+            ProfileManager.SaveWithCompletePath(path, new StoredProfile(name, job));
+            ProfileManager.GetRecentFolder().AddStoredProfile(ProfileManager.Load(path), true);
+            StoredProfile recent = ProfileManager.GetRecentFolder().GetProfileEnumerator().First();
+            ProfileManager.GetRecentFolder().DeleteProfile(name);
+            Assert.Equal(name, recent.Name);
+            Assert.Equal(" ", ((FM.SplitSource)((CopyProfile)recent.Profile).First().GetFieldMapping("first").Source).StdInputString);
+        }
+
+        [Fact]
+        public void ConversionOptionsWindowRefusesAnUnknownCultureAndWritesTheOptionsOnOk()
+        {
+            ConverterProfile options = new ConverterProfile();
+            using (ConvertOptionsWindow window = new ConvertOptionsWindow(options))
+            {
+                window.Show();
+                ((TextBox)Get(window, "trueBox")).Text = "yes";
+                ((TextBox)Get(window, "falseBox")).Text = "no";
+                ((ComboBox)Get(window, "dateInputBox")).Text = "no-such-culture";
+                ((Button)Get(window, "okButton")).PerformClick();
+                Assert.NotEqual("yes", options.BoolConverterProfile.DefaultBoolStringPair.True);
+                ((ComboBox)Get(window, "dateInputBox")).Text = "de-DE";
+                ((Button)Get(window, "okButton")).PerformClick();
+            }
+            Assert.Equal("yes", options.BoolConverterProfile.DefaultBoolStringPair.True);
+            Assert.Equal("no", options.BoolConverterProfile.DefaultBoolStringPair.False);
+            Assert.Equal("de-DE", options.DateTimeConverterProfile.InputCulture.Name);
+        }
     }
 }
