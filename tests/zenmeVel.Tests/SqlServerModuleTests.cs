@@ -190,6 +190,25 @@ namespace zenmeVel.Tests
         }
 
         [Fact]
+        public void BlobColumnOfAReloadedLocalDataStoreFileKeepsItsBinaryTypeInSqlServer()
+        {
+            INode shop = NewShop();
+            string file = DbEngineTests.TempFile("store.xml");
+            DataTable files = new DataTable("files");
+            files.Columns.Add("Data", typeof(byte[])).ExtendedProperties["::fieldLength"] = 65535;
+            files.Rows.Add(new object[] { new byte[] { 1, 2, 3 } });
+            DataSet saved = new DataSet();
+            saved.Tables.Add(files);
+            saved.WriteXml(file, XmlWriteMode.WriteSchema);
+
+            Copy(new ExportCopyMode(), (IDataTable)Child(DbEngineTests.NewStore(file), "files"), new VirtualTable((ITableParent)shop, "files"));
+
+            DataTable exported = ((IDataTable)Child(shop, "dbo.files")).GetSchemaTable();
+            Assert.Equal("varbinary", exported.Columns["Data"].ExtendedProperties["::sqlRealType"]);
+            Assert.Equal(new byte[] { 1, 2, 3 }, Sql(shop, "SELECT Data FROM files").Rows[0][0]);
+        }
+
+        [Fact]
         public void SqlWindowRunsQueriesAndChanges()
         {
             INode shop = NewShop();

@@ -890,10 +890,11 @@ namespace zenmeVel.Modules.SQLServer.Nodes
             sb.Append("[" + column.ColumnName.Replace("]", "]]") + "] ");
 
             int length = column.MaxLength;
-            // A ::fieldLength of type int in the extended properties takes precedence over
-            // MaxLength. A length of 0 or less counts as no length.
-            if (column.ExtendedProperties.Contains("::fieldLength") && column.ExtendedProperties["::fieldLength"] is int)
-                length = (int)column.ExtendedProperties["::fieldLength"];
+            // A ::fieldLength in the extended properties (an int, or its text once an LDS file is read
+            // back) takes precedence over MaxLength. A length of 0 or less counts as no length.
+            int stored;
+            if (column.ExtendedProperties.Contains("::fieldLength") && int.TryParse(Convert.ToString(column.ExtendedProperties["::fieldLength"], CultureInfo.InvariantCulture), NumberStyles.Integer, CultureInfo.InvariantCulture, out stored))
+                length = stored;
 
             Type theType = column.DataType;
             TypeDetail td = this.GetOriginalType(theType, length <= 0 ? null : new int?(length));
