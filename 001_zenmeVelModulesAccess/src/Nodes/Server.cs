@@ -1019,12 +1019,13 @@ namespace zenmeVel.Modules.Access.Nodes
 
             //Try to get the desired length
             int length = column.MaxLength;
-            // "::fieldLength" in ExtendedProperties takes priority over MaxLength, but only if it
-            // is boxed as Int32. A value of any other numeric type is ignored.
+            // "::fieldLength" in ExtendedProperties (an Int32, or its text once an LDS file is read
+            // back) takes priority over MaxLength.
+            int stored;
             if (column.ExtendedProperties.Contains("::fieldLength") &&
-                column.ExtendedProperties["::fieldLength"] is Int32)
+                Int32.TryParse(Convert.ToString(column.ExtendedProperties["::fieldLength"], CultureInfo.InvariantCulture), NumberStyles.Integer, CultureInfo.InvariantCulture, out stored))
             {
-                length = (Int32)column.ExtendedProperties["::fieldLength"];
+                length = stored;
             }
 
             //Get the original database type (for the situation, that there are
