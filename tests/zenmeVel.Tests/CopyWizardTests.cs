@@ -176,12 +176,12 @@ namespace zenmeVel.Tests
                 Call(wizard, "nextButton_Click", null, EventArgs.Empty);
                 CopyStatusReportControl progress = (CopyStatusReportControl)Get(wizard, "copyStatusReportControl");
                 Stopwatch watch = Stopwatch.StartNew();
-                while (progress.Started != CopyStatusReportControl.CopyStatus.Completed && watch.ElapsedMilliseconds < 20000)
+                while (progress.Started != CopyStatusReportControl.CopyStatus.NotStarted && watch.ElapsedMilliseconds < 20000)
                 {
                     Application.DoEvents();
                     Thread.Sleep(20);
                 }
-                Assert.Equal(CopyStatusReportControl.CopyStatus.Completed, progress.Started);
+                Assert.Equal(CopyStatusReportControl.CopyStatus.NotStarted, progress.Started);
                 string log = ((LogButton)Get(progress, "logButton")).LogFile;
                 Assert.Contains("5 records written", File.ReadAllText(log));
             }

@@ -161,7 +161,7 @@ namespace zenmeVel.Tests
                 {
                     Assert.IsAssignableFrom<LDSServer>(export.SourceServer);
                     CopyStatusReportControl status = Export(export, Lds(store), "names");
-                    WaitUntil(() => status.Started == CopyStatusReportControl.CopyStatus.Completed);
+                    WaitUntil(() => status.Started == CopyStatusReportControl.CopyStatus.NotStarted);
                 }
             }
             DataTable names = ModuleKit.Browse(ModuleKit.Child(Lds(store), "names"), new Filter());
@@ -181,7 +181,7 @@ namespace zenmeVel.Tests
                 export.Show();
                 CopyStatusReportControl status = Export(export, ModuleKit.Server("CSV Data File", "file", folder));
                 Assert.Equal("people.csv", Find<TextBox>(export, "tableNameBox").Text);
-                WaitUntil(() => status.Started == CopyStatusReportControl.CopyStatus.Completed);
+                WaitUntil(() => status.Started == CopyStatusReportControl.CopyStatus.NotStarted);
                 // The save dialog gets the job's path in its file name box.
                 Click(Find<Button>(export, "saveButton").PerformClick, dialog =>
                 {
@@ -189,7 +189,12 @@ namespace zenmeVel.Tests
                     controls.OfType<ComboBox>().First(c => c.Text == "").Text = job;
                     controls.OfType<Button>().First(b => b.Text == "Save").PerformClick();
                 });
+                // Start runs again after a finished run.
+                Find<TextBox>(export, "tableNameBox").Text = "again.csv";
+                Find<Button>(export, "nextButton").PerformClick();
+                WaitUntil(() => status.Started == CopyStatusReportControl.CopyStatus.NotStarted);
             }
+            Assert.Equal(4, File.ReadAllLines(Path.Combine(folder, "again.csv")).Length);
             Assert.Equal(4, File.ReadAllLines(file).Length);
             File.Delete(file);
 

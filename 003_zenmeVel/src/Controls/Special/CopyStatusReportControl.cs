@@ -16,8 +16,7 @@ namespace zenmeVel.Controls.Special
         public enum CopyStatus
         {
             NotStarted,
-            Started,
-            Completed
+            Started
         }
 
         public class ProcessCompletedEventArgs : EventArgs
@@ -165,7 +164,8 @@ namespace zenmeVel.Controls.Special
         private void process_StartProcessCompleted(object sender, AsyncCompletedEventArgs e)
         {
             timer.Stop();
-            started = CopyStatus.Completed;
+            // A finished run can be started again (the quick export's start button).
+            started = CopyStatus.NotStarted;
             progressBar.Value = progressBar.Maximum;
             statusLabel.Text = e.Error != null ? e.Error.Message : "Completed";
             logButton.LogFile = logWriter.File;
