@@ -197,11 +197,53 @@ namespace zenmeVel.Tests
         }
 
         [Fact]
+        public void RefreshOfTheTablesFolderOfAnAccessFileListsANewTable()
+        {
+            IServer access = NewAccessFile(Anna);
+            using (System.Windows.Forms.Form form = new System.Windows.Forms.Form())
+            using (WindowContext.Install(form))
+            {
+                var tree = new zenmeVel.Controls.Special.ServerBrowserTreeView();
+                form.Controls.Add(tree);
+                form.Show();
+                tree.Server = access;
+                // A file server's folders stand at the top of the tree.
+                Func<string[]> tables = () => tree.Nodes.Cast<System.Windows.Forms.TreeNode>().Where(n => Equals(n.Tag, typeof(ITable)))
+                    .SelectMany(n => n.Nodes.Cast<System.Windows.Forms.TreeNode>()).Select(n => n.Text).ToArray();
+                Pump(() => tables().Length > 0);
+                ModuleKit.Copy(new ExportCopyMode(), ModuleKit.Lds("more", Bert), new VirtualTable((ITableParent)access, "more"));
+
+                System.Windows.Forms.TreeNode folder = tree.Nodes.Cast<System.Windows.Forms.TreeNode>().Single(n => Equals(n.Tag, typeof(ITable)));
+                folder.ContextMenuStrip.Items[0].PerformClick();
+                Pump(() => tables().Length == 2);
+                Assert.Equal(new[] { "more", "people" }, tables().OrderBy(t => t));
+            }
+        }
+
+        private static void Pump(Func<bool> done)
+        {
+            DateTime end = DateTime.Now.AddSeconds(20);
+            while (!done())
+            {
+                Assert.True(DateTime.Now < end, "timed out");
+                System.Windows.Forms.Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
+        }
+
+        [Fact]
         public void AMissingAccessFileIsReportedByTheConnectionTest()
         {
             IServer access = ModuleKit.Server("Access", "file", Path.Combine(ModuleKit.NewFolder(), "none.mdb"));
 
             Assert.Throws<FileNotFoundException>(() => access.TestConnection());
+            // The connection window shows the module's own message.
+            using (var window = new zenmeVel.Windows.ConnectionManagerWindow(access, false, false))
+            {
+                window.Show();
+                ((System.Windows.Forms.Button)window.Controls.Find("testButton", true)[0]).PerformClick();
+                Assert.Contains("none.mdb", ((System.Windows.Forms.StatusStrip)window.Controls.Find("statusStrip", true)[0]).Items[0].Text);
+            }
         }
     }
 }

@@ -139,7 +139,12 @@ namespace zenmeVel.Windows
             Cursor.Current = Cursors.WaitCursor;
             try
             {
-                return testServer.TestConnection();
+                if (testServer.TestConnection())
+                {
+                    return true;
+                }
+                SetErrorText(testButton, "Unable to connect.");
+                return false;
             }
             catch (Exception ex)
             {
@@ -164,10 +169,6 @@ namespace zenmeVel.Windows
                 SetErrorText(testButton, "");
                 MessageBox.Show(this, "The connection works.", Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
-            else
-            {
-                SetErrorText(testButton, "Unable to connect.");
-            }
         }
 
         private void okButton_Click(object sender, EventArgs e)
@@ -179,7 +180,6 @@ namespace zenmeVel.Windows
             }
             if (testOnOk && !Test(newServer))
             {
-                SetErrorText(testButton, "Unable to connect.");
                 return;
             }
             if (bookmarkBox.Checked && !SaveBookmark(newServer))

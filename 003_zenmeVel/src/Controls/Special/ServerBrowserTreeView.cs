@@ -566,8 +566,9 @@ namespace zenmeVel.Controls.Special
                 }
             }
 
+            // A folder at the top of the tree belongs to the shown server (a file server's tables).
             if (parentModuleNode == null)
-                return;
+                parentModuleNode = server;
 
             treeNode.ImageKey = "loading";
             treeNode.SelectedImageKey = "loading";
