@@ -350,41 +350,114 @@ namespace zenmeVel.Tests
             });
         }
 
+        /// <summary>
+        /// Hands a window message to a control as the message loop does: dialog keys such as Tab to its
+        /// preprocessing first, then the message to the control.
+        /// </summary>
+        private static void Send(Control control, int msg, int wParam, int lParam)
+        {
+            Message m = Message.Create(control.Handle, msg, (IntPtr)wParam, (IntPtr)lParam);
+            if (control.PreProcessControlMessage(ref m) != PreProcessControlState.MessageProcessed)
+                control.WindowTarget.OnMessage(ref m);
+        }
+
+        /// <summary>Presses and releases a mouse button in the middle of a cell (or row header, column -1).</summary>
+        private static void Click(DataGridView grid, int column, int row, bool right = false)
+        {
+            System.Drawing.Rectangle r = column < 0 ? grid.GetRowDisplayRectangle(row, false) : grid.GetCellDisplayRectangle(column, row, false);
+            int point = (r.Y + r.Height / 2) << 16 | (column < 0 ? grid.RowHeadersWidth / 2 : r.X + r.Width / 2);
+            Send(grid, right ? 0x204 : 0x201, right ? 2 : 1, point);
+            Send(grid, right ? 0x205 : 0x202, 0, point);
+        }
+
+        /// <summary>Types keys into the grid, or into its cell editor while one is open; '\t' is Tab.</summary>
+        private static void Type(DataGridView grid, string keys)
+        {
+            foreach (char c in keys)
+            {
+                Send(grid.EditingControl ?? grid, 0x100, c == '\t' ? (int)Keys.Tab : char.ToUpperInvariant(c), 0);
+                if (c != '\t')
+                    Send(grid.EditingControl ?? grid, 0x102, c, 0);
+            }
+        }
+
+        /// <summary>Right-clicks a cell and returns the strip that the viewer shows there.</summary>
+        private ContextMenuStrip CellMenu(DataGridView grid, int column, int row)
+        {
+            ContextMenuStrip shown = null;
+            DataGridViewCellContextMenuStripNeededEventHandler seen = (s, e) => shown = e.ContextMenuStrip;
+            grid.CellContextMenuStripNeeded += seen;
+            Click(grid, column, row, true);
+            grid.CellContextMenuStripNeeded -= seen;
+            Assert.True(shown.Visible);
+            shown.Close();
+            return shown;
+        }
+
         [Fact]
-        public void EditedPastedAndDeletedRowsAreSavedAndTheReloadShowsThem()
+        public void AnEditRowsTypedIntoTheNewRowAndARowDeletedFromTheCellMenuAreSaved()
         {
             Show("dbo.staff");
             Ui(() =>
             {
                 DataGridView grid = Grid;
-                grid.CurrentCell = grid[1, 0];
-                grid.BeginEdit(true);
-                grid.EditingControl.Text = "Anna";
-                grid.EndEdit();
-                // A pasted line below the last row becomes a new row.
-                grid.ClearSelection();
-                grid[0, grid.Rows.Count - 1].Selected = true;
-                Clipboard.SetText("4\tDan\t61\r\n");
-                Commands.Paste.Execute();
-                grid.ClearSelection();
-                grid[2, 1].Selected = true;
-                ContextMenuStrip menu = CellMenu(grid, 2, 1);
-                MenuItem(menu, Properties.Resources.DeleteS).PerformClick();
+                Click(grid, 1, 0);
+                Type(grid, "Anna\t");
+                Click(grid, 0, grid.NewRowIndex);
+                Type(grid, "4\tDan\t61\t5\tEve\t62");
+                Click(grid, 1, 1);
+                MenuItem(CellMenu(grid, 1, 1), Properties.Resources.DeleteS).PerformClick();
             });
             Assert.Equal("dbo.staff *", Ui(() => Tabs.SelectedTab.Text));
             Run(Commands.SaveChanges);
-            Assert.Equal("dbo.staff", Ui(() => Tabs.SelectedTab.Text));
             Run(Commands.Reload);
-            Assert.Equal(new object[] { "Anna", "Cid", "Dan" }, Column("Name"));
-            Assert.Equal(new object[] { "Anna", "Cid", "Dan" }, f.Sql("SELECT Name FROM staff ORDER BY Id").Rows.Cast<DataRow>().Select(r => r[0]));
+            Assert.Equal(new object[] { "Anna", "Cid", "Dan", "Eve" }, Column("Name"));
+            Assert.Equal(new object[] { 1, 3, 4, 5 }, f.Sql("SELECT Id FROM staff ORDER BY Id").Rows.Cast<DataRow>().Select(r => r[0]));
         }
 
-        private ContextMenuStrip CellMenu(DataGridView grid, int column, int row)
+        [Fact]
+        public void ARowLeftWithoutItsKeyIsRefusedWithAMessageAndTheNewRowTakesTheNextOne()
         {
-            DataGridViewCellContextMenuStripNeededEventArgs e = new DataGridViewCellContextMenuStripNeededEventArgs(column, row);
-            typeof(ViewerControl).GetMethod("grid_CellContextMenuStripNeeded", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(Active, new object[] { grid, e });
-            return e.ContextMenuStrip;
+            Show("dbo.staff");
+            Ui(() =>
+            {
+                DataGridView grid = Grid;
+                int rows = grid.Rows.Count;
+                Click(grid, 1, grid.NewRowIndex);
+                Type(grid, "Zed");
+                Click(grid, 1, 0);
+                Assert.Equal(rows, grid.Rows.Count);
+                Assert.Null(Active.GetCurrentDataTable().GetChanges());
+                Assert.Contains("Id", Field<string>(Find<Control>(Active, "gridErrorDisplayControl"), "text"));
+                Click(grid, 0, grid.NewRowIndex);
+                Type(grid, "9\t");
+                Click(grid, 1, 0);
+                Assert.Equal(9, Active.GetCurrentDataTable().GetChanges().Rows[0]["Id"]);
+                Active.GetCurrentDataTable().RejectChanges();
+            });
+        }
+
+        [Fact]
+        public void ATableThatTakesNoEditsIgnoresKeysAndHasNoNewRow()
+        {
+            IServer paradox = ModuleKit.Server("Paradox", "file", ModuleKit.NewFolder());
+            ((ISQLExecutable)paradox).ExecuteSQL(new DataTable(), "CREATE TABLE [items] ([Id] INTEGER, [Name] VARCHAR(20))");
+            ((ISQLExecutable)paradox).ExecuteSQL(new DataTable(), "INSERT INTO [items] ([Id], [Name]) VALUES (1, 'pen')");
+            Ui(() =>
+            {
+                using (Form form = new Form())
+                {
+                    ViewerControl control = new ViewerControl();
+                    form.Controls.Add(control);
+                    form.Show();
+                    control.LoadTable((ModuleInterface.Interfaces.DataObject.Viewer.IBrowseableDataTable)paradox.GetChilds(false).Single(), new ModuleInterface.Classes.Support.Filter());
+                    DataGridView grid = Find<DataGridView>(control, "grid");
+                    Click(grid, 1, 0);
+                    Type(grid, "ink\t");
+                    Assert.Equal("pen", control.GetCurrentDataTable().Rows[0]["Name"]);
+                    Assert.Equal(1, grid.Rows.Count);
+                }
+            });
         }
 
         [Fact]

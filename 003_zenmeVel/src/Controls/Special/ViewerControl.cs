@@ -576,6 +576,7 @@ namespace zenmeVel.Controls.Special
 					grid.AllowUserToDeleteRows = true;
 					grid.DataSource = dataSchemaTable;
 				} else {
+					grid.ReadOnly = true;
 					grid.AllowUserToAddRows = false;
 					grid.AllowUserToDeleteRows = false;
 					grid.DataSource = dataSchemaTable;
@@ -849,7 +850,7 @@ namespace zenmeVel.Controls.Special
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager (typeof(ViewerControl));
 			DataGridViewCellStyle columnHeadersCellStyle = new DataGridViewCellStyle ();
 			DataGridViewCellStyle defaultCellStyle = new DataGridViewCellStyle ();
-			this.grid = new DataGridView ();
+			this.grid = new zenmeVel.Controls.DataGridViewEx.DataGridViewEx ();
 			this.tableName = new Elegant.Ui.TextBox ();
 			this.filterToogleButton = new Elegant.Ui.ToggleButton ();
 			this.viewerFilterSplitContainer = new SplitContainer ();
