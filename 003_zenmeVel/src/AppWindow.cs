@@ -208,6 +208,10 @@ namespace zenmeVel
             ConvertOptionsWindow window = new ConvertOptionsWindow((ConverterProfile)ConfigManager.GetConfigManager().GetProfile("converterProfile", typeof(ConverterProfile)));
             window.ShowDialog(this);
             ConfigManager.GetConfigManager().SaveConfigFile();
+            if (copyControl.GetCurrentCopyProfile().CopyMode == null)
+            {
+                copyControl.NewJob();
+            }
         }
 
         private void ViewViewer_Executed(object sender, CommandExecutedEventArgs e)

@@ -86,6 +86,7 @@ namespace zenmeVel.Tests
 
                 main.BeginInvoke((Action)(() => ApplicationCommands.Exit.Execute()));
                 Assert.True(ui.Join(20000), "Main did not return after Exit");
+                CopyWizardTests.Detach(main);
             }
             finally
             {

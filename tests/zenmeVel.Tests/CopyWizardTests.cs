@@ -125,16 +125,58 @@ namespace zenmeVel.Tests
             finally
             {
                 ProfileManager.GetRecentFolder().DeleteProfile(name);
-                // The window's handlers stay on the static commands: take them off.
-                FieldInfo executed = typeof(Elegant.Ui.Command).GetField("Executed", BindingFlags.NonPublic | BindingFlags.Instance);
-                foreach (FieldInfo field in typeof(ApplicationCommands).GetFields(BindingFlags.Public | BindingFlags.Static))
-                {
-                    Delegate handlers = (Delegate)executed.GetValue(field.GetValue(null));
-                    foreach (Delegate handler in handlers.GetInvocationList().Where(h => h.Target == main))
-                        handlers = Delegate.Remove(handlers, handler);
-                    executed.SetValue(field.GetValue(null), handlers);
-                }
+                Detach(main);
                 main.Dispose();
+            }
+        }
+
+        [Fact]
+        public void ConversionOptionsFromTheRibbonReachAJobWhoseModeIsPickedOnTheFirstPage()
+        {
+            BoolConverterProfile defaults = ((ConverterProfile)ConfigManager.GetConfigManager().GetProfile("converterProfile", typeof(ConverterProfile))).BoolConverterProfile;
+            List<BoolConverterProfile.BoolStringPair> before = defaults.GetBoolStringEnumerator().ToList();
+            AppWindow main = new AppWindow("");
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                Form window = Application.OpenForms.OfType<ConvertOptionsWindow>().FirstOrDefault();
+                if (window == null) return;
+                timer.Stop();
+                ((TextBox)Get(window, "trueBox")).Text = "ja";
+                ((TextBox)Get(window, "falseBox")).Text = "nein";
+                ((Button)Get(window, "okButton")).PerformClick();
+            };
+            try
+            {
+                main.Show();
+                timer.Start();
+                ApplicationCommands.ConversionOptions.Execute();
+                CopyControl wizard = (CopyControl)main.Controls["copyControl"];
+                Find<Button>(Find<Control>(wizard, "transferButton"), "oldButton").PerformClick();
+                Assert.True(Find<Panel>(wizard, "connectionPanel").Visible);
+                Assert.Equal("ja", wizard.GetCurrentCopyProfile().CopyConverterProfile.BoolConverterProfile.DefaultBoolStringPair.True);
+            }
+            finally
+            {
+                timer.Dispose();
+                defaults.ReplaceAllBoolStringPairs(before);
+                Detach(main);
+                main.Dispose();
+            }
+        }
+
+        /// <summary>
+        /// The window's handlers stay on the static commands after it is gone: takes them off.
+        /// </summary>
+        internal static void Detach(AppWindow main)
+        {
+            FieldInfo executed = typeof(Elegant.Ui.Command).GetField("Executed", BindingFlags.NonPublic | BindingFlags.Instance);
+            foreach (FieldInfo field in typeof(ApplicationCommands).GetFields(BindingFlags.Public | BindingFlags.Static))
+            {
+                Delegate handlers = (Delegate)executed.GetValue(field.GetValue(null));
+                foreach (Delegate handler in handlers.GetInvocationList().Where(h => h.Target == main))
+                    handlers = Delegate.Remove(handlers, handler);
+                executed.SetValue(field.GetValue(null), handlers);
             }
         }
 

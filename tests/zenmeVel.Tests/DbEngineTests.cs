@@ -321,6 +321,27 @@ namespace zenmeVel.Tests
         }
 
         [Fact]
+        public void AnInsertErrorLogsTheWrittenValuesByTheirColumnNames()
+        {
+            string file = Path.Combine(ModuleKit.NewFolder(), "people.mdb");
+            File.WriteAllBytes(file, new byte[0]);
+            IServer access = ModuleKit.Server("Access", "file", file);
+            ModuleKit.Copy(new ExportCopyMode(), ModuleKit.Lds("people", new object[] { 2, "Bert", DBNull.Value }), new VirtualTable((ITableParent)access, "people"));
+            IDataTable source = ModuleKit.Lds("more", new object[] { 2, "Carl", DBNull.Value });
+            foreach (CopyMode mode in new CopyMode[] { CopyCopyMode.GetTransferCopyMode(), UpdateCopyMode.GetUpdateMode() })
+            {
+                // Keyed on the written Name, the update finds no record and inserts Id 2 a second time.
+                TableMapping mapping = new TableMapping { DataSource = source, DataDestination = (IDataTable)ModuleKit.Child(access, "people") };
+                mapping.AddFieldMapping(Map("Id", new FieldMapping.FieldSource("Id")));
+                mapping.AddFieldMapping(Map("Name", new FieldMapping.ValueSource { Value = "imported" }, true));
+                mapping.AddFieldMapping(new FieldMapping { Destination = "Born", Source = new FieldMapping.FieldSource("Born"), ComparisonColumn = true });
+                CopyProfile profile = new CopyProfile { CopyMode = mode };
+                profile.AddTableMapping(mapping);
+                Assert.Contains("Unable to insert the record Id=\"2\", Born=\"\", Name=\"imported\".", Run(profile));
+            }
+        }
+
+        [Fact]
         public void ACloneOfTheBoolConverterProfileHoldsOnlyTheCopiedPairs()
         {
             BoolConverterProfile bools = new BoolConverterProfile();

@@ -386,7 +386,7 @@ namespace zenmeVel.dbEngine.CopyModes
                                 }
                                 catch (Exception e)
                                 {
-                                    logger.LogError(String.Format(Resources.UnabletoinsertrecordP, GetRecordString(record, columns)), e);
+                                    logger.LogError(String.Format(Resources.UnabletoinsertrecordP, GetRecordString(values, columns)), e);
                                 }
                             }
 

@@ -262,7 +262,7 @@ namespace zenmeVel.dbEngine.CopyModes {
                                         rowsChanged++;
                                     }
                                 } catch (Exception e) {
-                                    logger.LogError(String.Format(Resources.UnabletoinsertrecordP, GetRecordString(sourceData, columns)), e);
+                                    logger.LogError(String.Format(Resources.UnabletoinsertrecordP, GetRecordString(values, columns)), e);
                                 }
                             }
                         } catch (Exception e) {
