@@ -27,8 +27,6 @@ namespace Elegant.Ui
 
         public string Id { get; set; }
 
-        public string KeyTip { get; set; }
-
         public ScreenTip ScreenTip { get; private set; }
 
         public ControlImages SmallImages { get; private set; }

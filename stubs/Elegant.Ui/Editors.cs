@@ -16,8 +16,6 @@ namespace Elegant.Ui
 
         public string Id { get; set; }
 
-        public string KeyTip { get; set; }
-
         public ScreenTip ScreenTip { get; private set; }
 
         protected override void OnTextChanged(EventArgs e)
@@ -35,8 +33,6 @@ namespace Elegant.Ui
         }
 
         public string Id { get; set; }
-
-        public string KeyTip { get; set; }
 
         public int TextEditorWidth { get; set; }
     }
@@ -59,8 +55,6 @@ namespace Elegant.Ui
         }
 
         public string Id { get; set; }
-
-        public string KeyTip { get; set; }
 
         public string InformativenessFixedLevel { get; set; }
 
@@ -247,8 +241,6 @@ namespace Elegant.Ui
         }
 
         public string Id { get; set; }
-
-        public string KeyTip { get; set; }
 
         public string InformativenessFixedLevel { get; set; }
 

@@ -500,12 +500,6 @@ namespace Elegant.Ui
             return extendee is Control;
         }
 
-        public PopupMenu GetContextPopupMenu(Control control)
-        {
-            PopupMenu menu;
-            return menus.TryGetValue(control, out menu) ? menu : null;
-        }
-
         public void SetContextPopupMenu(Control control, PopupMenu value)
         {
             if (value == null)
@@ -522,8 +516,8 @@ namespace Elegant.Ui
         private void ShowMenu(object sender, MouseEventArgs e)
         {
             Control control = (Control)sender;
-            PopupMenu menu = GetContextPopupMenu(control);
-            if (e.Button == MouseButtons.Right && menu != null)
+            PopupMenu menu;
+            if (e.Button == MouseButtons.Right && menus.TryGetValue(control, out menu))
                 menu.Show(control, e.Location);
         }
     }

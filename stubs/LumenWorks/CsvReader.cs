@@ -33,9 +33,6 @@ namespace LumenWorks.Framework.IO.Csv
 
         public CsvReader(TextReader reader, bool hasHeaders, char delimiter, char quote, char escape, char comment, bool trimSpaces, int bufferSize)
         {
-            if (reader == null) throw new ArgumentNullException("reader");
-            if (bufferSize <= 0) throw new ArgumentOutOfRangeException("bufferSize");
-
             this.reader = reader;
             this.hasHeaders = hasHeaders;
             this.trimSpaces = trimSpaces;

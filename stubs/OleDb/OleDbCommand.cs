@@ -98,18 +98,13 @@ namespace System.Data.OleDb
 
         public new OleDbDataReader ExecuteReader()
         {
-            return ExecuteReader(CommandBehavior.Default);
-        }
-
-        public new OleDbDataReader ExecuteReader(CommandBehavior behavior)
-        {
-            SqliteCommand command = CreateInner();
-            return new OleDbDataReader(command, command.ExecuteReader(behavior));
+            return (OleDbDataReader)ExecuteDbDataReader(CommandBehavior.Default);
         }
 
         protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior)
         {
-            return ExecuteReader(behavior);
+            SqliteCommand command = CreateInner();
+            return new OleDbDataReader(command, command.ExecuteReader(behavior));
         }
 
         public override int ExecuteNonQuery()
@@ -208,26 +203,22 @@ namespace System.Data.OleDb
             set { items[index] = value; }
         }
 
-        public OleDbParameter Add(OleDbParameter parameter)
-        {
-            items.Add(parameter);
-            return parameter;
-        }
-
         public OleDbParameter Add(string name, OleDbType type)
         {
-            return Add(new OleDbParameter(name, type));
+            items.Add(new OleDbParameter(name, type));
+            return items[items.Count - 1];
         }
 
         [Obsolete("Add(String parameterName, Object value) has been deprecated. Use AddWithValue(String parameterName, Object value).")]
         public OleDbParameter Add(string name, object value)
         {
-            return Add(new OleDbParameter(name, value));
+            return AddWithValue(name, value);
         }
 
         public OleDbParameter AddWithValue(string name, object value)
         {
-            return Add(new OleDbParameter(name, value));
+            items.Add(new OleDbParameter(name, value));
+            return items[items.Count - 1];
         }
 
         public override int Add(object value)

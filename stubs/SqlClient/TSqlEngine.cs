@@ -5,7 +5,7 @@
 // - SELECT [DISTINCT] TOP n ... becomes SELECT ... LIMIT n; CONCAT(a, b, ...) becomes
 //   (COALESCE(a, '') || COALESCE(b, '') ...); a type's (max) becomes (-1), the length GetSchema reports for max.
 // - IDENTITY(seed,step) columns: the table "__identity" of the file keeps seed, step and the current value of
-//   each, a trigger numbers the inserted rows; IDENT_CURRENT/IDENT_INCR/IDENT_SEED read it;
+//   each, a trigger numbers the inserted rows; IDENT_CURRENT/IDENT_INCR read it;
 //   SET IDENTITY_INSERT is kept per connection and checked on INSERT as SQL Server does; TRUNCATE TABLE
 //   empties the table and restarts its identity; sp_rename renames a table or view.
 // Everything else, such as the user's own SQL, goes to SQLite as it is.
@@ -215,13 +215,13 @@ namespace System.Data.SqlClient
                 sql = sql.Substring(0, m.Index) + "(" + string.Join(" || ", args.ToArray()) + ")" + sql.Substring(Math.Min(close + 1, sql.Length));
             }
 
-            sql = Regex.Replace(sql, @"\bIDENT_(CURRENT|INCR|SEED)\s*\(\s*(" + Arg + @")\s*\)", m =>
+            sql = Regex.Replace(sql, @"\bIDENT_(CURRENT|INCR)\s*\(\s*(" + Arg + @")\s*\)", m =>
             {
                 object[] ident = Identity(db, SqliteName(ArgValue(m.Groups[2].Value, literals, values)));
                 if (ident == null)
                     return "NULL";
                 string kind = m.Groups[1].Value.ToUpperInvariant();
-                object v = kind == "SEED" ? ident[1] : kind == "INCR" ? ident[2] : (ident[3] is DBNull ? ident[1] : ident[3]);
+                object v = kind == "INCR" ? ident[2] : (ident[3] is DBNull ? ident[1] : ident[3]);
                 return Convert.ToInt64(v, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture);
             }, Options);
 

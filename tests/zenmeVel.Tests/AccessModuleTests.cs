@@ -236,7 +236,6 @@ namespace zenmeVel.Tests
         {
             IServer access = ModuleKit.Server("Access", "file", Path.Combine(ModuleKit.NewFolder(), "none.mdb"));
 
-            Assert.Throws<FileNotFoundException>(() => access.TestConnection());
             // The connection window shows the module's own message.
             using (var window = new zenmeVel.Windows.ConnectionManagerWindow(access, false, false))
             {

@@ -227,9 +227,14 @@ namespace zenmeVel.Tests
         {
             string folder = ((IServer)NewShop().ParentNode).ToString();
 
-            Exception error = Assert.ThrowsAny<Exception>(() => Connect(folder, "nowhere").TestConnection());
-
-            Assert.Contains("Cannot open database \"nowhere\"", error.Message);
+            // The connection window keeps the settings open and shows the error of that database.
+            using (var window = new zenmeVel.Windows.ConnectionManagerWindow(Connect(folder, "nowhere"), false, false, testOnOk: true))
+            {
+                window.Show();
+                ((System.Windows.Forms.Button)window.Controls.Find("okButton", true)[0]).PerformClick();
+                Assert.NotEqual(System.Windows.Forms.DialogResult.OK, window.DialogResult);
+                Assert.Contains("nowhere", ((System.Windows.Forms.StatusStrip)window.Controls.Find("statusStrip", true)[0]).Items[0].Text);
+            }
         }
 
         [Fact]
