@@ -1,10 +1,11 @@
-// Stand-in for System.Data.SqlClient (SqlConnection, SqlException): no SQL Server
+// Stand-in for System.Data.SqlClient (SqlConnection, SqlConnectionStringBuilder, SqlException): no SQL Server
 // can run on this machine, so the SQL Server module is compiled with these classes, which win over the ones
 // of System.Data. A "server" is a folder on this machine: the Data Source when it is a full folder path,
 // otherwise the folder of the module's setting DataFolder (empty: zenmeVel/SQLServer under the user's
 // application data folder). Each database of the server is an SQLite file <name>.sqlite in that folder
 // (an empty file is an empty database), opened through Mono.Data.Sqlite. Logins are not checked.
-// The connection string is read with System.Data's own SqlConnectionStringBuilder.
+// Mono's SqlConnectionStringBuilder throws NotImplementedException for NetworkLibrary, which the module sets
+// for a connection that names a network protocol: the builder here takes it.
 // See TSqlEngine.cs for the T-SQL this stand-in carries out.
 using System.Collections.Generic;
 using System.Data.Common;
@@ -166,6 +167,66 @@ namespace System.Data.SqlClient
                     return f;
             }
             return null;
+        }
+    }
+
+    public sealed class SqlConnectionStringBuilder : DbConnectionStringBuilder
+    {
+        public SqlConnectionStringBuilder()
+        {
+        }
+
+        public SqlConnectionStringBuilder(string connectionString)
+        {
+            ConnectionString = connectionString;
+        }
+
+        private string Get(string key)
+        {
+            object value;
+            return TryGetValue(key, out value) && value != null ? value.ToString() : "";
+        }
+
+        public string DataSource
+        {
+            get { return Get("Data Source"); }
+            set { this["Data Source"] = value; }
+        }
+
+        public string InitialCatalog
+        {
+            get { return Get("Initial Catalog"); }
+            set { this["Initial Catalog"] = value; }
+        }
+
+        public string UserID
+        {
+            get { return Get("User ID"); }
+            set { this["User ID"] = value; }
+        }
+
+        public string Password
+        {
+            get { return Get("Password"); }
+            set { this["Password"] = value; }
+        }
+
+        public bool IntegratedSecurity
+        {
+            get { return Get("Integrated Security").Equals("True", StringComparison.OrdinalIgnoreCase); }
+            set { this["Integrated Security"] = value; }
+        }
+
+        public string NetworkLibrary
+        {
+            get { return Get("Network Library"); }
+            set { this["Network Library"] = value; }
+        }
+
+        public int ConnectTimeout
+        {
+            get { string v = Get("Connect Timeout"); return v == "" ? 15 : int.Parse(v, CultureInfo.InvariantCulture); }
+            set { this["Connect Timeout"] = value; }
         }
     }
 

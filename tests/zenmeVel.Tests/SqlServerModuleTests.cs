@@ -238,6 +238,18 @@ namespace zenmeVel.Tests
         }
 
         [Fact]
+        public void AConnectionThatNamesANetworkProtocolOpens()
+        {
+            IServer server = SqlServer().GetNewServer();
+            XmlDocument doc = new XmlDocument();
+            doc.LoadXml("<server><host/><database>shop</database><useWindowsAuth/><networkProtocol>tcp</networkProtocol></server>");
+            doc.DocumentElement["host"].InnerText = ((IServer)NewShop().ParentNode).ToString();
+            server.LoadXML(doc.DocumentElement);
+
+            server.TestConnection();
+        }
+
+        [Fact]
         public void SavedTableIsFoundAgainOnceTheTablesAreListed()
         {
             INode shop = NewShop();
