@@ -222,6 +222,43 @@ namespace zenmeVel.Tests
         }
 
         [Fact]
+        public void SavedExportJobIntoANewLdsTableOpensAgainAndRuns()
+        {
+            string folder;
+            LDSServer[] stores = Stores(out folder);
+            ExportCopyMode mode = new ExportCopyMode { DeleteDestinationData = false, AddMode = false };
+            CopyProfile job = Job(stores, mode);
+            TableMapping mapping = job.First();
+            mapping.DataDestination = new VirtualTable(stores[1], "customers_copy");
+            DataTable schema = mapping.DataSource.GetSchemaTable(true);
+            mapping.SetupDefaultFieldMapping(mode, schema, schema);
+            string path = Path.Combine(folder, "export.dbp");
+            ProfileManager.SaveWithCompletePath(path, new StoredProfile("export", job));
+            StoredProfile loaded = ProfileManager.Load(path);
+            // The wizard takes the destination connection from the new table's parent.
+            Assert.Equal<object>(stores[1], ((CopyProfile)loaded.Profile).ServerBTableParent);
+
+            using (Host host = new Host())
+            {
+                CopyControl wizard = host.Wizard;
+                wizard.LoadStoredProfile(loaded);
+                Find<Button>(wizard, "nextButton").PerformClick();
+                Find<Button>(wizard, "nextButton").PerformClick();
+                CopyStatusReportControl progress = (CopyStatusReportControl)Get(wizard, "copyStatusReportControl");
+                Stopwatch watch = Stopwatch.StartNew();
+                while (progress.Started != CopyStatusReportControl.CopyStatus.NotStarted && watch.ElapsedMilliseconds < 20000)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(20);
+                }
+            }
+
+            DataSet target = new DataSet();
+            target.ReadXml(Path.Combine(folder, "target.xml"));
+            Assert.Equal(5, target.Tables["customers_copy"].Rows.Count);
+        }
+
+        [Fact]
         public void FieldMappingWindowKeepsTheStatusItSaved()
         {
             LDSServer[] stores = Stores();

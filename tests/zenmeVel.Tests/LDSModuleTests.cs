@@ -2,10 +2,15 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using Xunit;
+using zenmeVel.Controls.Special;
 using zenmeVel.dbEngine;
 using zenmeVel.ModuleInterface.Classes.Server;
+using zenmeVel.ModuleInterface.Classes.Support;
 using zenmeVel.ModuleInterface.Controls;
+using zenmeVel.ModuleInterface.Interfaces.DataObject;
+using zenmeVel.ModuleInterface.Interfaces.DataObject.Viewer;
 
 namespace zenmeVel.Tests
 {
@@ -41,6 +46,35 @@ namespace zenmeVel.Tests
             Assert.True(control.IsComplete());
             Assert.Equal(DbEngineTests.NewStore(file), control.GetServer());
             Assert.Equal(Path.GetFileName(file), names.Last());
+        }
+
+        [Fact]
+        public void ACellEditedInTheViewerIsSavedToTheDataFile()
+        {
+            string file = DbEngineTests.TempFile("shop.xml");
+            DataTable fruit = new DataTable("fruit");
+            fruit.Columns.Add("id", typeof(int));
+            fruit.Columns.Add("name", typeof(string));
+            fruit.PrimaryKey = new[] { fruit.Columns[0] };
+            fruit.Rows.Add(1, "Apple");
+            LDSServer store = DbEngineTests.NewStore(file);
+            store.AddTableToServer(fruit);
+            store.Dispose();
+
+            using (Form form = new Form())
+            {
+                ViewerControl viewer = new ViewerControl { Dock = DockStyle.Fill };
+                form.Controls.Add(viewer);
+                form.Show();
+                viewer.LoadTable((IBrowseableDataTable)DbEngineTests.NewStore(file).GetChilds(false)[0], new Filter());
+                DataGridView grid = (DataGridView)viewer.Controls.Find("grid", true)[0];
+                grid.CurrentCell = grid[1, 0];
+                grid.BeginEdit(true);
+                grid.EditingControl.Text = "Apricot";
+                grid.EndEdit();
+                viewer.SaveChanges();
+            }
+            Assert.Equal("Apricot", ((IDataTable)DbEngineTests.NewStore(file).GetChilds(false)[0]).GetSchemaTable().Rows[0]["name"]);
         }
     }
 }

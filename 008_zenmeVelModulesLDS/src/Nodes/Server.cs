@@ -14,6 +14,7 @@ using System.Collections.Specialized;
 using zenmeVel.CommonUtils.Utilities;
 using zenmeVel.ModuleInterface.Interfaces.DataObject;
 using System.ComponentModel;
+using zenmeVel.ModuleInterface.Classes.CopyProcess.Export;
 
 namespace zenmeVel.Modules.LDS.Nodes
 {
@@ -267,13 +268,16 @@ namespace zenmeVel.Modules.LDS.Nodes
 		public override IDataTable LoadDataTable(XmlElement element)
 		{
 			if (element == null) return null;
-			// Takes the first child "table" element whose name attribute is not empty. If the
-			// tables are already listed, it returns the matching cached Table or null. If they are
-			// not listed yet, it builds a Table without checking that the table exists.
+			// Takes the first child "table" element whose name attribute is not empty. A "virtual"
+			// type is the new table of an export. Otherwise, if the tables are already listed, it
+			// returns the matching cached Table or null. If they are not listed yet, it builds a
+			// Table without checking that the table exists.
 			XmlNode node = element.SelectSingleNode("table[@name!='']");
 			if (node is XmlElement)
 			{
 				string name = (node as XmlElement).GetAttribute("name");
+				if ((node as XmlElement).GetAttribute("type") == "virtual")
+					return new VirtualTable(this, name);
 				if (this.tableChilds != null)
 				{
 					foreach (Table dt in this.tableChilds)
@@ -287,11 +291,14 @@ namespace zenmeVel.Modules.LDS.Nodes
 		public override void SaveDataTable(XmlElement element, IDataTable table)
 		{
 			// valid?
-			if (element == null || !(table is Table)) return;
+			if (element == null || !(table is Table || table is VirtualTable)) return;
 			// create the new element
 			XmlElement result = element.OwnerDocument.CreateElement("table");
-			// Only the table name is stored; LoadDataTable reads it back.
+			// The table name is stored, and a VirtualTable is marked "virtual"; LoadDataTable reads
+			// both back.
 			result.SetAttribute("name", table.ToString());
+			if (table is VirtualTable)
+				result.SetAttribute("type", "virtual");
 			element.AppendChild(result);
 		}
 

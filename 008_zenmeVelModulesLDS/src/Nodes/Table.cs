@@ -22,7 +22,7 @@ namespace zenmeVel.Modules.LDS.Nodes
 	/// A handle made of a server and a table name. Every data call looks up the live table in the
 	/// server's dataset by that name.
 	/// </summary>
-	public class Table : IBrowseableDataTable, IInsertableDataTable, IReadableDataTable, ITable
+	public class Table : IBrowseableDataTable, IEditBrowseableDataTable, IInsertableDataTable, IReadableDataTable, ITable
 	{
 		protected Server server;
 		protected string name;
