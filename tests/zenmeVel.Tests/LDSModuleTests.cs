@@ -23,7 +23,8 @@ namespace zenmeVel.Tests
             LDSServer first = DbEngineTests.NewStore(file);
             Assert.Empty(first.GetChilds(false));
             Assert.True(first.TestConnection());
-            Assert.Empty(DbEngineTests.NewStore(file).GetChilds(false));
+            using (LDSServer second = DbEngineTests.NewStore(file))
+                Assert.Empty(second.GetChilds(false));
 
             DataTable table = new DataTable("notes");
             table.Columns.Add("Text", typeof(string));
@@ -49,7 +50,7 @@ namespace zenmeVel.Tests
         }
 
         [Fact]
-        public void ACellEditedInTheViewerIsSavedToTheDataFile()
+        public void CellsEditedAndARowAddedInTheViewerAreSavedToTheDataFile()
         {
             string file = DbEngineTests.TempFile("shop.xml");
             DataTable fruit = new DataTable("fruit");
@@ -57,24 +58,28 @@ namespace zenmeVel.Tests
             fruit.Columns.Add("name", typeof(string));
             fruit.PrimaryKey = new[] { fruit.Columns[0] };
             fruit.Rows.Add(1, "Apple");
-            LDSServer store = DbEngineTests.NewStore(file);
-            store.AddTableToServer(fruit);
-            store.Dispose();
+            fruit.Rows.Add(2, "Banana");
+            using (LDSServer store = DbEngineTests.NewStore(file))
+                store.AddTableToServer(fruit);
 
+            using (LDSServer store = DbEngineTests.NewStore(file))
             using (Form form = new Form())
             {
                 ViewerControl viewer = new ViewerControl { Dock = DockStyle.Fill };
                 form.Controls.Add(viewer);
                 form.Show();
-                viewer.LoadTable((IBrowseableDataTable)DbEngineTests.NewStore(file).GetChilds(false)[0], new Filter());
+                viewer.LoadTable((IBrowseableDataTable)store.GetChilds(false)[0], new Filter());
                 DataGridView grid = (DataGridView)viewer.Controls.Find("grid", true)[0];
-                grid.CurrentCell = grid[1, 0];
-                grid.BeginEdit(true);
-                grid.EditingControl.Text = "Apricot";
-                grid.EndEdit();
+                ViewerTests.Click(grid, 1, 0);
+                ViewerTests.Type(grid, "Apricot\t");
+                ViewerTests.Click(grid, 0, grid.NewRowIndex);
+                ViewerTests.Type(grid, "3\tCherry");
+                ViewerTests.Click(grid, 1, 1);
+                ViewerTests.Type(grid, "Blueberry\t");
                 viewer.SaveChanges();
             }
-            Assert.Equal("Apricot", ((IDataTable)DbEngineTests.NewStore(file).GetChilds(false)[0]).GetSchemaTable().Rows[0]["name"]);
+            using (LDSServer store = DbEngineTests.NewStore(file))
+                Assert.Equal(new object[] { "Apricot", "Blueberry", "Cherry" }, ((IDataTable)store.GetChilds(false)[0]).GetSchemaTable().Rows.Cast<DataRow>().Select(r => r["name"]));
         }
     }
 }

@@ -354,7 +354,7 @@ namespace zenmeVel.Tests
         /// Hands a window message to a control as the message loop does: dialog keys such as Tab to its
         /// preprocessing first, then the message to the control.
         /// </summary>
-        private static void Send(Control control, int msg, int wParam, int lParam)
+        internal static void Send(Control control, int msg, int wParam, int lParam)
         {
             Message m = Message.Create(control.Handle, msg, (IntPtr)wParam, (IntPtr)lParam);
             if (control.PreProcessControlMessage(ref m) != PreProcessControlState.MessageProcessed)
@@ -362,7 +362,7 @@ namespace zenmeVel.Tests
         }
 
         /// <summary>Presses and releases a mouse button in the middle of a cell (or row header, column -1).</summary>
-        private static void Click(DataGridView grid, int column, int row, bool right = false)
+        internal static void Click(DataGridView grid, int column, int row, bool right = false)
         {
             System.Drawing.Rectangle r = column < 0 ? grid.GetRowDisplayRectangle(row, false) : grid.GetCellDisplayRectangle(column, row, false);
             int point = (r.Y + r.Height / 2) << 16 | (column < 0 ? grid.RowHeadersWidth / 2 : r.X + r.Width / 2);
@@ -371,7 +371,7 @@ namespace zenmeVel.Tests
         }
 
         /// <summary>Types keys into the grid, or into its cell editor while one is open; '\t' is Tab.</summary>
-        private static void Type(DataGridView grid, string keys)
+        internal static void Type(DataGridView grid, string keys)
         {
             foreach (char c in keys)
             {
