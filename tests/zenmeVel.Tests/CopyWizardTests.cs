@@ -246,12 +246,8 @@ namespace zenmeVel.Tests
         public void SelectingAllExportRowsKeepsTheMappedRowsFieldSettings()
         {
             LDSServer[] stores = Stores();
-            ExportCopyMode mode = new ExportCopyMode { DeleteDestinationData = false, AddMode = false };
-            CopyProfile job = Job(stores, mode);
+            CopyProfile job = ExportJob(stores);
             TableMapping mapping = job.First();
-            mapping.DataDestination = new VirtualTable(stores[1], "customers_copy");
-            DataTable schema = mapping.DataSource.GetSchemaTable(true);
-            mapping.SetupDefaultFieldMapping(mode, schema, schema);
             using (Host host = new Host())
             {
                 CopyControl wizard = host.Wizard;
@@ -268,12 +264,7 @@ namespace zenmeVel.Tests
         {
             string folder;
             LDSServer[] stores = Stores(out folder);
-            ExportCopyMode mode = new ExportCopyMode { DeleteDestinationData = false, AddMode = false };
-            CopyProfile job = Job(stores, mode);
-            TableMapping mapping = job.First();
-            mapping.DataDestination = new VirtualTable(stores[1], "customers_copy");
-            DataTable schema = mapping.DataSource.GetSchemaTable(true);
-            mapping.SetupDefaultFieldMapping(mode, schema, schema);
+            CopyProfile job = ExportJob(stores);
             string path = Path.Combine(folder, "export.dbp");
             ProfileManager.SaveWithCompletePath(path, new StoredProfile("export", job));
             StoredProfile loaded = ProfileManager.Load(path);
@@ -374,6 +365,20 @@ namespace zenmeVel.Tests
             mapping.DataDestination = (IDataTable)stores[1].GetChilds(false)[0];
             mapping.SetupDefaultFieldMapping(mode, mapping.DataSource.GetSchemaTable(true), mapping.DataDestination.GetSchemaTable(true));
             job.AddTableMapping(mapping);
+            return job;
+        }
+
+        /// <summary>
+        /// An export job from the shop's customers into the new table customers_copy of the target.
+        /// </summary>
+        private static CopyProfile ExportJob(LDSServer[] stores)
+        {
+            ExportCopyMode mode = new ExportCopyMode { DeleteDestinationData = false, AddMode = false };
+            CopyProfile job = Job(stores, mode);
+            TableMapping mapping = job.First();
+            mapping.DataDestination = new VirtualTable(stores[1], "customers_copy");
+            DataTable schema = mapping.DataSource.GetSchemaTable(true);
+            mapping.SetupDefaultFieldMapping(mode, schema, schema);
             return job;
         }
 
