@@ -416,6 +416,21 @@ namespace zenmeVel.Tests
         }
 
         [Fact]
+        public void SetNullOnTheCellOfTheCurrentRowIsWrittenBySave()
+        {
+            Show("dbo.people");
+            Ui(() =>
+            {
+                Click(Grid, 1, 0);
+                MenuItem(CellMenu(Grid, 1, 0), Properties.Resources.SetNULL).PerformClick();
+            });
+            Run(Commands.SaveChanges);
+            Assert.Equal(DBNull.Value, f.Sql("SELECT Name FROM people WHERE Id = 1").Rows[0][0]);
+            f.Sql("UPDATE people SET Name = 'P001' WHERE Id = 1");
+            Run(Commands.Reload);
+        }
+
+        [Fact]
         public void ARowLeftWithoutItsKeyIsRefusedWithAMessageAndTheNewRowTakesTheNextOne()
         {
             Show("dbo.staff");

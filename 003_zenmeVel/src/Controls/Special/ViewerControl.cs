@@ -236,6 +236,11 @@ namespace zenmeVel.Controls.Special
 						}
 					}
 				}
+				// The grid keeps values set on its current row proposed: they are committed as a cell edit is.
+				DataRowView current = grid.CurrentRow == null ? null : grid.CurrentRow.DataBoundItem as DataRowView;
+				if (current != null && !current.IsNew) {
+					current.Row.EndEdit ();
+				}
 			}
 		}
 
