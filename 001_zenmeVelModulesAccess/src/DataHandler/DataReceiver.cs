@@ -104,7 +104,14 @@ namespace zenmeVel.Modules.Access.DataHandler
             {
                 #region Check if there are any columns to retrieve
                 // With no columns no SELECT list can be built, so nothing is queried.
-                if (columns.Count == 0) return true;
+                if (columns.Count == 0)
+                {
+                    lock (this.workingLock)
+                    {
+                        this.working = false;
+                    }
+                    return true;
+                }
                 #endregion
 
                 #region Clear the cache
@@ -400,16 +407,16 @@ namespace zenmeVel.Modules.Access.DataHandler
             }
             Monitor.Exit(cacheLocker);
             Monitor.Exit(workingLock);
-            lock (cacheLocker)
+            lock (this.workingLock)
             {
-                lock (this.workingLock)
+                lock (cacheLocker)
                 {
                     // Null is the end-of-data signal: nothing is running and nothing is left in
                     // the cache.
                     if (this.working == false && this.cache.Count == 0)
                         return null;
+                    return cache.Dequeue();
                 }
-                return cache.Dequeue();
             }
         }
 
