@@ -101,6 +101,8 @@ namespace zenmeVel.Modules.Access.DataHandler
 
         public override void Dispose()
         {
+            this.connection.Close();
+            GC.SuppressFinalize(this);
         }
     }
 }
