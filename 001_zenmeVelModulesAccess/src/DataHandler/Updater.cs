@@ -98,7 +98,7 @@ namespace zenmeVel.Modules.Access.DataHandler
                         updatePart += "[" + updateColumns[n] + "] = @field" + completeColumnLength + ",";
                         // OleDb binds parameters by position, so values are added in the order
                         // their placeholders first appear in the statement.
-                        command.Parameters.AddWithValue("@field" + completeColumnLength, updateValues[n]);
+                        command.Parameters.AddWithValue("@field" + completeColumnLength, updateValues[n] ?? DBNull.Value);
                         completeColumnLength++;
                     }
                     updatePart = updatePart.Substring(0, updatePart.Length - 1);
@@ -131,9 +131,9 @@ namespace zenmeVel.Modules.Access.DataHandler
                         // when any compare column differs.
                         comparePart += "(([" + compareColumns[n] + "] <> @field" + complete + ") OR ([" + compareColumns[n] + "] IS NULL AND @field" + complete + "b IS NOT NULL) OR ([" + compareColumns[n] + "] IS NOT NULL AND @field" + complete + "c IS NULL)) OR ";
                         // Each of the three places takes its own parameter, in statement order.
-                        command.Parameters.AddWithValue("@field" + complete, compareValues[n]);
-                        command.Parameters.AddWithValue("@field" + complete + "b", compareValues[n]);
-                        command.Parameters.AddWithValue("@field" + complete + "c", compareValues[n]);
+                        command.Parameters.AddWithValue("@field" + complete, compareValues[n] ?? DBNull.Value);
+                        command.Parameters.AddWithValue("@field" + complete + "b", compareValues[n] ?? DBNull.Value);
+                        command.Parameters.AddWithValue("@field" + complete + "c", compareValues[n] ?? DBNull.Value);
                         completeColumnLength++;
                     }
                     // Removes the trailing " OR " (4 characters).
@@ -152,6 +152,8 @@ namespace zenmeVel.Modules.Access.DataHandler
 
         public override void Dispose()
         {
+            if (this.connection != null) this.connection.Close();
+            GC.SuppressFinalize(this);
         }
     }
 }
