@@ -232,9 +232,8 @@ namespace zenmeVel.Modules.Access.Nodes
 
         protected void CreateTypeDetailListIfNecessary()
         {
-            // The lists are built once per instance and then reused. Because types is set before
-            // the connection opens, a failed load leaves both collections partly filled, and later
-            // calls return early without retrying.
+            // The lists are built once per instance and then reused. A failed load clears both
+            // collections again, so a later call retries.
             if (types != null) { return; }
 
             types = new List<TypeDetail>();
@@ -278,6 +277,8 @@ namespace zenmeVel.Modules.Access.Nodes
             catch (Exception ex)
             {
                 module.Logger.LogError("CreateTypeDetailListIfNecessary", ex);
+                types = null;
+                adoTypeToDbType = null;
                 // Rethrowing with "throw ex" resets the stack trace to this method. The error has
                 // already been logged above.
                 throw ex;
