@@ -123,10 +123,16 @@ namespace zenmeVel.Modules.CSV.DataHandler
 
                     int smallCounter = 0;
 
-                    for (int i = 0; recordsAvailable && i < this.server.Module.MaxCopiedRecords; i++)
+                    for (int i = 0; recordsAvailable && i < this.server.Module.MaxCopiedRecords; )
                     {
+                        lock (this.workingLock)
+                        {
+                            if (!this.working)
+                                break;
+                        }
+
                         int smallCacheIndex = 0;
-                        for (int j = 0; j < readDataWhenCacheSizeIs; j++)
+                        for (int j = 0; j < readDataWhenCacheSizeIs && i < this.server.Module.MaxCopiedRecords; j++)
                         {
                             recordsAvailable = csv.ReadNextRecord();
                             if (!recordsAvailable)
@@ -142,6 +148,7 @@ namespace zenmeVel.Modules.CSV.DataHandler
 
                             values[j] = columnArray;
                             smallCacheIndex++;
+                            i++;
                         }
                         if (readDataWhenCacheSizeIs < this.smallCacheSize)
                             readDataWhenCacheSizeIs += 10;
