@@ -112,10 +112,12 @@ namespace zenmeVel.Modules.CSV.DataHandler
         }
 
         /// <summary>
-        /// Dispose releases nothing. Only FlushData closes the file.
+        /// Dispose closes the file if it is still open.
         /// </summary>
         public override void Dispose()
         {           
+            if (this.sw != null)
+                this.sw.Dispose();
         }
     }
 }
