@@ -12,7 +12,7 @@ namespace zenmeVel.Controls
     public class CommandLink : Button
     {
         const Int32 BS_COMMANDLINK = 0xE;
-        const UInt32 BCM_SETNOTE = 0x1601;
+        const UInt32 BCM_SETNOTE = 0x1609;
         const UInt32 BCM_SETSHIELD = 0x160C;
         [DllImport("user32.dll", EntryPoint = "SendMessage", CharSet = CharSet.Unicode)]
         private static extern IntPtr SendMessage(HandleRef hWnd, uint Msg, IntPtr wParam, String lParam);
