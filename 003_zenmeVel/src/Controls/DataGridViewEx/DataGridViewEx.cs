@@ -7,12 +7,12 @@ namespace zenmeVel.Controls.DataGridViewEx
     public class DataGridViewEx : DataGridView
     {
         /// <summary>
-        /// Adds one blank row and returns the last row in the collection.
+        /// Adds one blank row and returns the row that was added.
         /// </summary>
         public DataGridViewRow AddSingleRow()
         {
-            Rows.Add(1);
-            return Rows[Rows.Count - 1];
+            int index = Rows.Add(1);
+            return Rows[index];
         }
 
         // Mono's grid takes a right-click for a left one and raises no CellContextMenuStripNeeded:
