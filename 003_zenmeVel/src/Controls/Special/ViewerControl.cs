@@ -251,7 +251,7 @@ namespace zenmeVel.Controls.Special
 			// only once.
 			List<DataGridViewRow> rows = new List<DataGridViewRow> ();
 			foreach (DataGridViewCell cell in grid.SelectedCells) {
-				if (!rows.Contains (grid.Rows [cell.RowIndex])) {
+				if (!grid.Rows [cell.RowIndex].IsNewRow && !rows.Contains (grid.Rows [cell.RowIndex])) {
 					rows.Add (grid.Rows [cell.RowIndex]);
 				}
 			}
@@ -358,12 +358,12 @@ namespace zenmeVel.Controls.Special
 					//	Loop through the lines, splitting them into cells
 					for (int i = 0; i < rowsInClipboardList.Count; i++) {
 						string[] cellsInClipboard = rowsInClipboardList [i].Split (cellSeparator);
-						// Grid.Rows.Count - 1 is the index of the empty new-row placeholder.
+						// When rows can be added, Grid.Rows.Count - 1 is the index of the empty new-row placeholder.
 						// Clipboard lines that land on it or beyond become new DataRows in
 						// dataSchemaTable, and earlier lines overwrite grid cells. For example,
 						// with 5 data rows (Count 6) and the top-left cell in row 3, four lines
 						// write rows 3 and 4 and add two new rows.
-						if (i + topLeftcell.RowIndex >= grid.Rows.Count - 1) {
+						if (i + topLeftcell.RowIndex >= grid.Rows.Count - (grid.AllowUserToAddRows ? 1 : 0)) {
 							//we are in the last row, add a new row to the DataTable
 							DataRow rowNew = dataSchemaTable.NewRow ();
 							//	Loop through the cells and add them to the DataTable
@@ -607,7 +607,7 @@ namespace zenmeVel.Controls.Special
 				gridErrorDisplayControl.HideError ();
 				return result;
 			} catch (Exception exc) {
-				grid.Columns.Clear ();
+				// The columns stay, so a later reload of the same table shows them again.
 				gridErrorDisplayControl.SetError (exc.Message);
 				if (ViewerError != null) {
 					ViewerError (exc);
