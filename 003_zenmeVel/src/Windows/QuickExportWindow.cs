@@ -166,7 +166,7 @@ namespace zenmeVel.Windows
 
         private void serverDatabaseSelectionControl_ConnectionChanged(object sender, IServer server, IModule module, ITableParent tableParent, bool valid)
         {
-            this.tableParent = tableParent;
+            this.tableParent = tableParent ?? (server as ITableParent);
             this.copyProfile.ServerB.Server = server;
             this.copyProfile.ServerB.Module = module;
             if (this.copyProfile.ServerB.Module is IFileModule)
