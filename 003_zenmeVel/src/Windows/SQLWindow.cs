@@ -204,6 +204,7 @@ namespace zenmeVel.Windows
                     Settings.Default.LastSQLTextFolder = Path.GetDirectoryName(dialog.FileName);
                     Settings.Default.Save();
                     this.sqlTextBox.Text = File.ReadAllText(dialog.FileName);
+                    actualFileName = dialog.FileName;
                 }
                 catch (Exception exception)
                 {
@@ -237,8 +238,8 @@ namespace zenmeVel.Windows
 
         private void saveToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            // Null means this text has not been saved since the window opened or since New, so the
-            // user is asked for a file name.
+            // Null means this text has not been opened or saved since the window opened or since
+            // New, so the user is asked for a file name.
             if (actualFileName == null)
             {
                 saveasToolStripMenuItem_Click(sender, e);
