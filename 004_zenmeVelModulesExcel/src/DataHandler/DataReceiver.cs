@@ -131,7 +131,13 @@ namespace zenmeVel.Modules.Excel.DataHandler
             lock (lockObject)
             {
                 if (columns.Count == 0)
+                {
+                    lock (workingLock)
+                    {
+                        working = false;
+                    }
                     return true;
+                }
 
                 // Rows left from an earlier run are discarded before new ones are queued.
                 lock (cacheLocker)
@@ -347,9 +353,9 @@ namespace zenmeVel.Modules.Excel.DataHandler
                 }
             }
 
-            lock (cacheLocker)
+            lock (workingLock)
             {
-                lock (workingLock)
+                lock (cacheLocker)
                 {
                     // Null means the run has ended and every row has been handed out.
                     if (!working && cache.Count == 0)
