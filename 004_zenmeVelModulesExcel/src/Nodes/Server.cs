@@ -333,14 +333,16 @@ namespace zenmeVel.Modules.Excel.Nodes
             Exception exception = null;
             try
             {
-                TestConnection();
+                if (!TestConnection())
+                {
+                    exception = new FileNotFoundException("File not found.", Path.Combine(filePath, fileName));
+                }
             }
             catch (Exception ex)
             {
                 exception = ex;
             }
-            // The result of the file check is not passed back. Only an exception, if one is
-            // thrown, reaches the event arguments.
+            // A failed file check or a thrown exception reaches the event arguments as the error.
             CompletionTestConnection(new AsyncCompletedEventArgs(exception, false, asyncOp));
         }
 
