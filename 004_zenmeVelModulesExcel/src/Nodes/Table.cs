@@ -629,23 +629,22 @@ namespace zenmeVel.Modules.Excel.Nodes
                 connection.Open();
                 using (OleDbCommand command = connection.CreateCommand())
                 {
-                    OleDbDataAdapter adapter = new OleDbDataAdapter(command);
-
                     command.CommandText = sql;
 
-                    // OLE DB reports -1 for statements that return rows, so those are run again
-                    // through Fill. Other statements report their affected row count.
-                    int retVal = command.ExecuteNonQuery();
-
-                    if (retVal > -1)
+                    // The statement is run once: rows it returns are loaded into schemaTable,
+                    // other statements report their affected row count (-1 counts as none).
+                    using (OleDbDataReader reader = command.ExecuteReader())
                     {
-                        affectedRows = retVal;
-                    }
-                    else
-                    {
-                        // Add lets Fill create the result's columns in the emptied schemaTable.
-                        adapter.MissingSchemaAction = System.Data.MissingSchemaAction.Add;
-                        rows = adapter.Fill(schemaTable);
+                        if (reader.FieldCount == 0)
+                        {
+                            affectedRows = Math.Max(reader.RecordsAffected, 0);
+                        }
+                        else
+                        {
+                            // Load creates the result's columns in the emptied schemaTable.
+                            schemaTable.Load(reader);
+                            rows = schemaTable.Rows.Count;
+                        }
                     }
                 }
             }
