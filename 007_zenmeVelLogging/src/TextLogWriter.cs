@@ -19,7 +19,7 @@ namespace zenmeVel.Logging
                 // unset, so every later write fails silently.
                 lock (lockObject)
                 {
-                    if (!Directory.Exists(Path.GetDirectoryName(file)))
+                    if (!string.IsNullOrEmpty(Path.GetDirectoryName(file)) && !Directory.Exists(Path.GetDirectoryName(file)))
                     {
                         Directory.CreateDirectory(Path.GetDirectoryName(file));
                     }
