@@ -27,9 +27,10 @@ namespace zenmeVel.Logging
             {
                 lock (lockObject)
                 {
-                    if (!Directory.Exists(Path.GetDirectoryName(file)))
+                    string directory = Path.GetDirectoryName(file);
+                    if (!string.IsNullOrEmpty(directory) && !Directory.Exists(directory))
                     {
-                        Directory.CreateDirectory(Path.GetDirectoryName(file));
+                        Directory.CreateDirectory(directory);
                     }
 
                     this.file = file;
