@@ -49,7 +49,14 @@ namespace zenmeVel.Modules.LDS.Nodes
 		/// </summary>
 		~Server()
 		{
-			Dispose();
+			try
+			{
+				Dispose();
+			}
+			catch (Exception)
+			{
+				// A finalizer must not throw; a failed write-back is dropped.
+			}
 		}
 		public override string ToString()
 		{
@@ -132,7 +139,8 @@ namespace zenmeVel.Modules.LDS.Nodes
 
 			try
 			{
-				TestConnection();
+				if (!TestConnection())
+					exception = new FileNotFoundException("The data file was not found.", dataFile);
 			}
 			catch (Exception ex)
 			{
