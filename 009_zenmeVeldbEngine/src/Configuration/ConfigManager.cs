@@ -71,6 +71,7 @@ namespace zenmeVel.dbEngine.Configuration
           // lost.
           if (!CreateNewFile())
             return;
+          LoadConfigFile();
           }
 
           // Load the profiles
