@@ -252,7 +252,7 @@ namespace zenmeVel.dbEngine.CopyModes
                 }
 
                 //Zieldaten löschen, falls eingestellt
-                if (deleteDestinationData)
+                if (deleteDestinationData && !(addMode && checkColumns.Count == 0))
                 {
                     ((IDeletableDataTable)virtualDestination).DeleteAllRecords();
                 }
@@ -273,7 +273,7 @@ namespace zenmeVel.dbEngine.CopyModes
                 if (addMode)
                 {
                     // Append mode needs at least one check column to detect existing rows. This
-                    // check runs after the destination may already have been cleared.
+                    // destination is not cleared when this check fails.
                     if (checkColumns.Count == 0)
                     {
                         logger.LogError("To append new records at least one primary column has to be selected.");
