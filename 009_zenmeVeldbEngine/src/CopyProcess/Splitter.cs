@@ -87,7 +87,7 @@ namespace zenmeVel.dbEngine.CopyProcess
                 
                 // StringSplitOptions.None keeps empty pieces, so placeholder indexes stay stable:
                 // "a,,c" split on "," gives {0}="a", {1}="", {2}="c".
-                String[] substrings = newData.Split(splitStrings, StringSplitOptions.None);
+                String[] substrings = splitStrings.Length == 0 ? new String[] { newData } : newData.Split(splitStrings, StringSplitOptions.None);
                 // A format that references more pieces than the split produced (e.g. {3} with
                 // three substrings) throws a FormatException; it is swallowed and the original
                 // value stays in place.
