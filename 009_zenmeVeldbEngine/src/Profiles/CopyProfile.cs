@@ -26,9 +26,8 @@ namespace zenmeVel.dbEngine.Profiles
         /// </summary>
         public CopyProfile()
         {
-            // The handlers are hooked only on these instances; Clone replaces the fields with
-            // cloned connections whose events are not hooked, so a cloned profile keeps its
-            // mappings when a server changes.
+            // The handlers are hooked on these instances; Clone hooks the same handlers on the
+            // cloned connections it puts in their place.
             serverA = new DataConnection();
             serverA.ServerSettingsChanged += new EventHandler(serverA_ServerSettingsChanged);
             serverB = new DataConnection();
@@ -280,16 +279,19 @@ namespace zenmeVel.dbEngine.Profiles
                 // Add the copymode.
                 XmlElement copyModeNode = element.OwnerDocument.CreateElement("copyMode");
                 // ExportCopyMode is tested before CopyCopyMode, so the more specific type wins if
-                // one derives from the other. A null copy mode throws at SaveXML below and is
-                // caught and logged, leaving a partly written element.
+                // one derives from the other. A null copy mode writes no element, so the job loads
+                // without a mode.
                 if (copyMode is ExportCopyMode)
                     copyModeNode.SetAttribute("type", "export");
                 else if (copyMode is CopyCopyMode)
                     copyModeNode.SetAttribute("type", "copy");
                 else if (copyMode is UpdateCopyMode)
                     copyModeNode.SetAttribute("type", "update");
-                copyMode.SaveXML(copyModeNode);
-                element.AppendChild(copyModeNode);
+                if (copyMode != null)
+                {
+                    copyMode.SaveXML(copyModeNode);
+                    element.AppendChild(copyModeNode);
+                }
 
                 // Add the mappings.
                 XmlElement mappingsNode = element.OwnerDocument.CreateElement("mappings");
@@ -314,13 +316,19 @@ namespace zenmeVel.dbEngine.Profiles
 
         public object Clone()
         {
-            // The constructor's connections and event hooks are overwritten below when the source
+            // The constructor's connections are replaced below by hooked clones when the source
             // has connections.
             CopyProfile result = new CopyProfile();
             if (serverA != null)
+            {
                 result.serverA = (DataConnection)serverA.Clone();
+                result.serverA.ServerSettingsChanged += new EventHandler(result.serverA_ServerSettingsChanged);
+            }
             if (serverB != null)
+            {
                 result.serverB = (DataConnection)serverB.Clone();
+                result.serverB.ServerSettingsChanged += new EventHandler(result.serverB_ServerSettingsChanged);
+            }
             if (converterProfile != null)
                 result.converterProfile = (ConverterProfile)converterProfile.Clone();
             if (copyMode != null)
