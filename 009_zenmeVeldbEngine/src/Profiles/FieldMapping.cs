@@ -1169,27 +1169,34 @@ namespace zenmeVel.dbEngine.Profiles
                         return;
                     }
 
-                    // Fields are assigned in order, so a parse failure part-way leaves the earlier
-                    // ones loaded and the later ones at their previous values. For example, a bad
-                    // "number" keeps the new sourceType and text, but number, interval, datetime,
-                    // operator and destination stay as they were.
+                    // All values are parsed first and assigned only when every one succeeds, so a
+                    // parse failure leaves the whole replacement as it was and is logged.
                     try
                     {                
-                        this.sourceType = (SourceTypes)Enum.Parse(typeof(SourceTypes), st.InnerText);
-                        this.text = t.InnerText;
+                        SourceTypes loadedType = (SourceTypes)Enum.Parse(typeof(SourceTypes), st.InnerText);
                         // Numbers and dates are parsed with the current culture, which matches
                         // SaveXML's ToString. A profile written under one culture, for example
                         // "1,5" with a comma separator, can fail to load under another.
-                        this.number = Convert.ToDecimal(n.InnerText);
-                        this.interval.First = Convert.ToDecimal(iF.InnerText);
-                        this.interval.Second = Convert.ToDecimal(iS.InnerText);
-                        this.datetime = DateTime.Parse(d.InnerText);
-                        this.op = (Operators)Enum.Parse(typeof(Operators), o.InnerText);
+                        decimal loadedNumber = Convert.ToDecimal(n.InnerText);
+                        decimal loadedFirst = Convert.ToDecimal(iF.InnerText);
+                        decimal loadedSecond = Convert.ToDecimal(iS.InnerText);
+                        DateTime loadedDate = DateTime.Parse(d.InnerText);
+                        Operators loadedOp = (Operators)Enum.Parse(typeof(Operators), o.InnerText);
+
+                        this.sourceType = loadedType;
+                        this.text = t.InnerText;
+                        this.number = loadedNumber;
+                        this.interval.First = loadedFirst;
+                        this.interval.Second = loadedSecond;
+                        this.datetime = loadedDate;
+                        this.op = loadedOp;
                         this.destination = dest.InnerText;
 
                     }
-                    catch
-                    {}
+                    catch (Exception e)
+                    {
+                        RootLogger.Info(Resources.UnabletoloadfieldmappingP, e);
+                    }
                 }
 
                 public override void SaveXML(XmlElement element)
