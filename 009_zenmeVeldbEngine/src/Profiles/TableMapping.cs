@@ -338,9 +338,8 @@ namespace zenmeVel.dbEngine.Profiles
 
             result.dataSource = this.dataSource;
             result.dataDestination = this.dataDestination;
-            // The filter object is shared, so changing the clone's filter changes the original's
-            // too.
-            result.sourceFilter = this.sourceFilter;
+            // The filter is cloned, so changing the clone's filter leaves the original's alone.
+            result.sourceFilter = (Filter)this.sourceFilter.Clone();
             foreach (FieldMapping mapping in this.fieldMappings)
                 result.AddFieldMapping((FieldMapping)mapping.Clone());
             return result;
