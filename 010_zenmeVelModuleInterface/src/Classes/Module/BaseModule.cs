@@ -133,7 +133,7 @@ namespace zenmeVel.ModuleInterface.Classes.Module
         public override bool Equals(object obj)
         {
             // Modules are equal when their ToString names match, so two module classes that report
-            // the same name count as the same module. GetHashCode is not overridden.
+            // the same name count as the same module. GetHashCode uses the same name.
             BaseModule tmp = obj as BaseModule;
             if (tmp == null)
             {
@@ -142,6 +142,16 @@ namespace zenmeVel.ModuleInterface.Classes.Module
             // This is why ToString is abstract: every module has to give it a name that sets it
             // apart from other modules.
             return tmp.ToString() == this.ToString();
+        }
+
+        /// <summary>
+        /// hash code based on the to string name, matching Equals
+        /// </summary>
+        /// <returns>hash code of this module</returns>
+        public override int GetHashCode()
+        {
+            string name = this.ToString();
+            return name == null ? 0 : name.GetHashCode();
         }
     }
 }
