@@ -158,6 +158,10 @@ namespace zenmeVel.Modules.MySQL.DataHandler
 				if (columns.Count == 0)
 				{
 					//Logical exception: Get Data impossible if there is no data to extract!
+					lock (this.workingLock)
+					{
+						this.working = false;
+					}
 					return true;
 				}
 
@@ -296,6 +300,13 @@ namespace zenmeVel.Modules.MySQL.DataHandler
 										this.cache.Enqueue((object[])toCache[j]);
 									}
 								}
+								lock (this.workingLock)
+								{
+									if (!this.working)
+									{
+										valid = false;
+									}
+								}
 							}
 						}
 					}
@@ -309,11 +320,13 @@ namespace zenmeVel.Modules.MySQL.DataHandler
 					connection.Close();
 				}
 				// Clearing the flag lets RequestData return null once the cache is drained.
+				bool cancelled;
 				lock (this.workingLock)
 				{
+					cancelled = !this.working;
 					this.working = false;
 				}
-				return true;
+				return !cancelled;
 			}
 		}
 
