@@ -286,7 +286,7 @@ namespace zenmeVel.Modules.MySQL.Nodes
 							{
 								this.tableChilds = new List<INode>();
 							}
-							DataTable dt = conn.GetSchema("Tables");
+							DataTable dt = conn.GetSchema("Tables", new string[] { null, this.name });
 							foreach (DataRow dr in dt.Rows)
 							{
 								// Column 2 of the schema collection holds the table name.
