@@ -613,7 +613,8 @@ namespace zenmeVel.Modules.MySQL.Nodes
                     if(d.ToString() == dbName)
                       database = d;
                   }
-                } else {
+                }
+                if (database == null) {
                   database = new Database(this, dbName);
                 }
                 return database.LoadDataTable(n as XmlElement);
@@ -1021,7 +1022,7 @@ namespace zenmeVel.Modules.MySQL.Nodes
                     {
                         n2.InnerText = this.password;
                     }
-                    else
+                    else if (this.password != null)
                     {
                         n2.InnerText = Encrypt(this.password);
                     }
