@@ -198,9 +198,10 @@ namespace zenmeVel.Modules.Paradox.Nodes
 			catch (Exception ex)
 			{
 				module.Logger.LogError("CreateTypeDetailListIfNecessary", ex);
-				// The lists were assigned before the try block, so after a failure they stay
-				// partly filled. Later calls then see a non-null list and never retry the load,
-				// and "throw ex" also resets the stack trace.
+				// The lists are cleared after a failure, so a later call retries the load.
+				// "throw ex" also resets the stack trace.
+				types = null;
+				adoTypeToDbType = null;
 				throw ex;
 			}
 		}
