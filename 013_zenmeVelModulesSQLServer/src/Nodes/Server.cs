@@ -95,8 +95,8 @@ namespace zenmeVel.Modules.SQLServer.Nodes
                             Type type = Type.GetType(row.ItemArray[5].ToString());
                             int columnSize = Convert.ToInt32(row.ItemArray[2]);
                             int sqlType = Convert.ToInt32(row.ItemArray[1]);
-                            // Types listed in HasPrecision get a length. Only float and real are
-                            // marked as taking a scale.
+                            // Types listed in HasPrecision get a length. Only dec, decimal and
+                            // numeric are marked as taking a scale.
                             bool hasLength = this.HasPrecision(name.ToLower());
                             bool scalable = this.IsScalable(name.ToLower());
 
@@ -932,7 +932,7 @@ namespace zenmeVel.Modules.SQLServer.Nodes
                     sb.Append("(" + length.ToString(CultureInfo.InvariantCulture));
 
                 // The scale is added only for types marked as scalable, which the type list gives
-                // only to float and real.
+                // only to dec, decimal and numeric.
                 if (column.ExtendedProperties.Contains("::fieldScale") && column.ExtendedProperties["::fieldScale"] is int && td.HasPrecisionAndScale)
                     sb.Append("," + ((int)column.ExtendedProperties["::fieldScale"]).ToString(CultureInfo.InvariantCulture));
 
@@ -1015,7 +1015,7 @@ namespace zenmeVel.Modules.SQLServer.Nodes
         {
             fieldType = fieldType.ToLower();
 
-            if (fieldType == "float" || fieldType == "real")
+            if (fieldType == "dec" || fieldType == "decimal" || fieldType == "numeric")
             {
                 return true;
             }
