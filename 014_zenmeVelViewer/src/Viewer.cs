@@ -160,9 +160,8 @@ namespace zenmeVel.Viewer
             //Open view in control with new filter front end
             if (getActiveViewerControl().ReloadTable(filter) != null)
             {
-                // Resetting the tab text to the table name also removes a trailing " *" change
-                // marker.
-                tableTabControl.SelectedTab.Text = table.ToString();
+                // Removes a trailing " *" change marker from the tab text.
+                RemoveChangeMarker();
             }
         }
 
@@ -188,7 +187,7 @@ namespace zenmeVel.Viewer
             //Open view in control with new filter front end
             if (getActiveViewerControl().ReloadTable(filter) != null)
             {
-                tableTabControl.SelectedTab.Text = table.ToString();
+                RemoveChangeMarker();
             }
         }
 
@@ -217,7 +216,7 @@ namespace zenmeVel.Viewer
             //Open view in control with new filter front end
             if (getActiveViewerControl().ReloadTable(filter) != null)
             {
-                tableTabControl.SelectedTab.Text = table.ToString();
+                RemoveChangeMarker();
             }
         }
 
@@ -237,7 +236,7 @@ namespace zenmeVel.Viewer
 
             if (getActiveViewerControl().ReloadTable(filter) != null)
             {
-                tableTabControl.SelectedTab.Text = table.ToString();
+                RemoveChangeMarker();
             }
         }
 
@@ -268,7 +267,7 @@ namespace zenmeVel.Viewer
         {
             getActiveViewerControl().SaveChanges();
             // Resetting the tab text removes the " *" change marker after saving.
-            tableTabControl.SelectedTab.Text = table.ToString();
+            RemoveChangeMarker();
         }
 
         private void SelectAll_Executed(object sender, CommandExecutedEventArgs e)
@@ -565,9 +564,19 @@ namespace zenmeVel.Viewer
                     RefreshTableRowInformation(result);
 
                     //Inform about open changes
-                    this.tableTabControl.SelectedTab.Text = table.ToString();
+                    RemoveChangeMarker();
                 }
             }
+        }
+
+        /// <summary>
+        /// Removes a trailing " *" change marker from the selected tab's text.
+        /// </summary>
+        private void RemoveChangeMarker()
+        {
+            TabPage tab = this.tableTabControl.SelectedTab;
+            if (tab.Text.EndsWith(" *"))
+                tab.Text = tab.Text.Substring(0, tab.Text.Length - 2);
         }
 
         /// <summary>
