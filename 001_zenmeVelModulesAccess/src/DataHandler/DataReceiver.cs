@@ -220,6 +220,11 @@ namespace zenmeVel.Modules.Access.DataHandler
                                     cache.Enqueue((Object[])cacheArray[n]);
                                 }
                             }
+                            // A cancelled run stops reading.
+                            lock (this.workingLock)
+                            {
+                                if (!this.working) read = false;
+                            }
                         }
                         #endregion
                     }

@@ -67,7 +67,13 @@ namespace zenmeVel.Modules.CSV.DataHandler
             lock (this.lockObject)
             {
                 if (this.columns.Count == 0) 
+                {
+                    lock (this.workingLock)
+                    {
+                        this.working = false;
+                    }
                     return true;
+                }
 
                 // Clear the cache on start
                 lock (cacheLocker)

@@ -245,6 +245,12 @@ namespace zenmeVel.Modules.Excel.DataHandler
                                 for (int i = 0; i < cacheDataSize; i++)
                                     cache.Enqueue((object[])cacheData[i]);
                             }
+                            // A cancelled run stops reading.
+                            lock (workingLock)
+                            {
+                                if (!working)
+                                    tableToRead = false;
+                            }
                         }
                     }
                 }

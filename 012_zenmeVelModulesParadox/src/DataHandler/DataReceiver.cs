@@ -160,6 +160,10 @@ namespace zenmeVel.Modules.Paradox.DataHandler
                 for (int i = 0; i < count; i++)
                   cache.Enqueue((object[])buffer[i]);
               }
+              // A cancelled run stops reading.
+              lock (workingLock)
+                if (!working)
+                  hasRows = false;
             }
           }
         }
@@ -239,9 +243,9 @@ namespace zenmeVel.Modules.Paradox.DataHandler
       }
 
       object[] cachedRecord;
-      lock (cacheLocker)
+      lock (workingLock)
       {
-        lock (workingLock)
+        lock (cacheLocker)
         {
           // Null tells the caller that reading has ended and every cached row has been handed out.
           if (!working && cache.Count == 0)

@@ -69,6 +69,9 @@ namespace zenmeVel.Modules.SQLServer.DataHandler {
 		private bool GetData() {
 			lock (lockObject) {
 				if (columns.Count == 0) {
+					lock (workingLock) {
+						working = false;
+					}
 					return true;
 				}
 
@@ -168,6 +171,12 @@ namespace zenmeVel.Modules.SQLServer.DataHandler {
 									cache.Enqueue(objs[i]);
 								}
 							}
+							// A cancelled run stops reading.
+							lock (workingLock) {
+								if (!working) {
+									ret = false;
+								}
+							}
 						}
 					}
 				} finally {
@@ -236,8 +245,8 @@ namespace zenmeVel.Modules.SQLServer.DataHandler {
 			}
 			Monitor.Exit(cacheLocker);
 			Monitor.Exit(workingLock);
-			lock (cacheLocker) {
-				lock (workingLock) {
+			lock (workingLock) {
+				lock (cacheLocker) {
 					// A null result means the end of the data: nothing is working and the queue is
 					// empty.
 					if (!working && cache.Count == 0) {
