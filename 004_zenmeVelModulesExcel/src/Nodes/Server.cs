@@ -117,9 +117,8 @@ namespace zenmeVel.Modules.Excel.Nodes
         protected void CreateTypeDetailListIfNecessary()
         {
             // The list and map are built once per instance from the provider's DataTypes schema,
-            // which needs an open connection to the file. Both are assigned before the try, so if
-            // reading the schema fails they stay non-null and partly filled and later calls do not
-            // retry.
+            // which needs an open connection to the file. A failed load clears both again, so a
+            // later call retries.
             if (types == null)
             {
                 types = new List<TypeDetail>();
@@ -166,6 +165,8 @@ namespace zenmeVel.Modules.Excel.Nodes
                 catch (Exception ex)
                 {
                     module.Logger.LogError("CreateTypeDetailListIfNecessary", ex);
+                    types = null;
+                    adoTypeToDbType = null;
                     // The error is logged here and rethrown to the caller.
                     throw ex;
                 }

@@ -109,6 +109,8 @@ namespace zenmeVel.Modules.SQLServer.Nodes
             catch (Exception ex)
             {
                 this.module.Logger.LogError("CreateTypeDetailListIfNecessary", ex);
+                // A failed load clears the list again, so a later call retries.
+                this.types = null;
                 throw ex;
             }
         }
