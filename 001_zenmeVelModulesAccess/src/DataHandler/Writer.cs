@@ -106,7 +106,7 @@ namespace zenmeVel.Modules.Access.DataHandler
             #endregion
         }
         /// <summary>
-        /// The finalizer disposes only the command; the connection passed in is never closed here.
+        /// The finalizer disposes the command and closes the connection.
         /// </summary>
         ~Writer()
         {
@@ -183,6 +183,7 @@ namespace zenmeVel.Modules.Access.DataHandler
             {
                 command.Dispose();
             }
+            connection.Close();
         }
 
         #endregion

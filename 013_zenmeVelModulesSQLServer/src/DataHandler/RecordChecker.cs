@@ -92,6 +92,8 @@ namespace zenmeVel.Modules.SQLServer.DataHandler
 		
 		public override void Dispose()
 		{
+			connection.Close();
+			GC.SuppressFinalize(this);
 		}
 	}
 }

@@ -147,6 +147,7 @@ namespace zenmeVel.Modules.SQLServer.DataHandler {
 			if (command != null) {
 				command.Dispose();
 			}
+			connection.Close();
 		}
 
 		#endregion
