@@ -229,7 +229,8 @@ namespace zenmeVel.Modules.CSV.Nodes
             Exception exception = null;
             try
             {
-                TestConnection();
+                if (!TestConnection())
+                    exception = new FileNotFoundException("The data file was not found.", dataFile);
             }
             catch (Exception ex)
             {
