@@ -1113,24 +1113,21 @@ namespace zenmeVel.Modules.Access.Nodes
 
                 using (OleDbCommand sqlCommand = connection.CreateCommand())
                 {
-                    OleDbDataAdapter adapter = new OleDbDataAdapter(sqlCommand);
-
                     sqlCommand.CommandText = sql;
-                    // The statement always runs through ExecuteNonQuery first. Only a result of
-                    // -1, which is what a row-returning query gives, leads to Fill, and Fill runs
-                    // the same SQL a second time.
-                    int result = sqlCommand.ExecuteNonQuery();
-
-                    if (result > -1)
+                    // The statement runs once: rows it returns are loaded into schemaTable, other
+                    // statements report their affected row count (-1 counts as none).
+                    using (OleDbDataReader reader = sqlCommand.ExecuteReader())
                     {
-                        effectedRecords = (uint)result;
-                    }
-                    else
-                    {
-                        // MissingSchemaAction.Add lets Fill create any columns that schemaTable
-                        // does not have yet.
-                        adapter.MissingSchemaAction = MissingSchemaAction.Add;
-                        filledRecords = (uint)adapter.Fill(schemaTable);
+                        if (reader.FieldCount == 0)
+                        {
+                            effectedRecords = (uint)Math.Max(reader.RecordsAffected, 0);
+                        }
+                        else
+                        {
+                            // Load creates any columns that schemaTable does not have yet.
+                            schemaTable.Load(reader);
+                            filledRecords = (uint)schemaTable.Rows.Count;
+                        }
                     }
                 }
             }

@@ -887,18 +887,18 @@ namespace zenmeVel.Modules.Paradox.Nodes
                 conn.Open();
                 using (OleDbCommand cmd = conn.CreateCommand())
                 {
-                    OleDbDataAdapter adapter = new OleDbDataAdapter(cmd);
                     cmd.CommandText = sql;
-                    // A non-query statement returns its row count. A value of -1 means a
-                    // row-returning statement, which the adapter then fills into the schema table,
-                    // adding any columns it is missing.
-                    int records = cmd.ExecuteNonQuery();
-                    if (records > -1)
-                        recordsAffected = records;
-                    else
+                    // The statement runs once: a row-returning statement is loaded into the schema
+                    // table, adding any columns it is missing; others report their row count.
+                    using (OleDbDataReader reader = cmd.ExecuteReader())
                     {
-                        adapter.MissingSchemaAction = MissingSchemaAction.Add;
-                        columnsAffected = adapter.Fill(schemaTable);
+                        if (reader.FieldCount == 0)
+                            recordsAffected = Math.Max(reader.RecordsAffected, 0);
+                        else
+                        {
+                            schemaTable.Load(reader);
+                            columnsAffected = schemaTable.Rows.Count;
+                        }
                     }
                 }
             }
