@@ -57,7 +57,7 @@ namespace zenmeVel.Tests
             return ((LDSServer)ModuleManager.GetModuleManager().GetLDSModule().GetNewServer()).AddTableToServer(table);
         }
 
-        internal static CopyMode.CopyResults Copy(CopyMode mode, IDataTable source, IDataTable destination)
+        internal static CopyMode.CopyResults Copy(CopyMode mode, IDataTable source, IDataTable destination, Action<TableMapping> change = null)
         {
             CopyProfile profile = new CopyProfile();
             profile.CopyMode = mode;
@@ -66,6 +66,7 @@ namespace zenmeVel.Tests
             mapping.DataDestination = destination;
             DataTable schema = source.GetSchemaTable(true);
             mapping.SetupDefaultFieldMapping(mode, schema, destination is VirtualTable ? schema : destination.GetSchemaTable());
+            change?.Invoke(mapping);
             profile.AddTableMapping(mapping);
             CopyMode.CopyResults results = null;
             CopyProcess process = new CopyProcess(profile, null);
@@ -150,6 +151,11 @@ namespace zenmeVel.Tests
             Assert.Equal(new[] { "Anne", "Bert" }, ModuleKit.Browse(people, new Filter()).Rows.Cast<DataRow>().Select(r => r["Name"]));
 
             ModuleKit.Copy(CopyCopyMode.GetDeleteAndCopyCopyMode(), ModuleKit.Lds("only", carl), people);
+            Assert.Equal(new[] { "Carl" }, ModuleKit.Browse(people, new Filter()).Rows.Cast<DataRow>().Select(r => r["Name"]));
+
+            // delete and append refuses a mapping with no check column before anything is deleted
+            CopyCopyMode deleteAndAppend = new CopyCopyMode { DeleteDestinationData = true, AddMode = true };
+            ModuleKit.Copy(deleteAndAppend, ModuleKit.Lds("none", Anna), people, m => { foreach (FieldMapping f in m) f.Primary = false; });
             Assert.Equal(new[] { "Carl" }, ModuleKit.Browse(people, new Filter()).Rows.Cast<DataRow>().Select(r => r["Name"]));
         }
 

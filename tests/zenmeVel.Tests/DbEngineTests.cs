@@ -342,6 +342,15 @@ namespace zenmeVel.Tests
         }
 
         [Fact]
+        public void ASplitRuleWithNoSeparatorKeepsTheWholeValueAsItsFirstPart()
+        {
+            zenmeVel.dbEngine.CopyProcess.Splitter splitter = new zenmeVel.dbEngine.CopyProcess.Splitter(0, new FieldMapping.SplitSource { NewlineSplit = false, StdOutputString = "<{0}>" });
+            object[] row = { "a b\tc" };
+            splitter.Split(ref row);
+            Assert.Equal("<a b\tc>", row[0]);
+        }
+
+        [Fact]
         public void ACloneOfTheBoolConverterProfileHoldsOnlyTheCopiedPairs()
         {
             BoolConverterProfile bools = new BoolConverterProfile();
