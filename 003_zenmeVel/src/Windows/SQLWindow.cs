@@ -154,11 +154,11 @@ namespace zenmeVel.Windows
                 int ticks = Environment.TickCount;
                 SQLResult sqlSelectResult = sqlExecutable.ExecuteSQL(sqlSelectResultSchemaTable, sqlTextBox.Text);
                 ticks = Environment.TickCount - ticks;
-                // DataReturned is checked before the cast, so the row count is read only for
-                // results that returned data. Above 10000 rows the user must confirm. Answering No
+                // DataReturned is checked first, so the row count is read only for results that
+                // returned data. Above 10000 rows the user must confirm. Answering No
                 // leaves the previous grid contents in place, but the status line below is still
                 // updated.
-                if (sqlSelectResult.DataReturned && ((SelectResult)sqlSelectResult).Selected > 10000)
+                if (sqlSelectResult.DataReturned && sqlSelectResult.Selected > 10000)
                 {
                     if (MessageBox.Show(Resources.MoreThan10000,
                                         Resources.Information, MessageBoxButtons.YesNo,
@@ -178,7 +178,7 @@ namespace zenmeVel.Windows
                     sqlTextBox.Text.Substring(0, Math.Min(500, sqlTextBox.Text.Length)));
                 }
 
-                SetStatusText(string.Format(Resources.SQLResult, ((SelectResult)sqlSelectResult).Selected,
+                SetStatusText(string.Format(Resources.SQLResult, sqlSelectResult.Selected,
                     sqlSelectResult.Affected, ticks));
             }
 
