@@ -1,4 +1,4 @@
-// Stand-in for the update-info web service that the update check (005 UpdaterInfoWindow through
+// Stand-in for the update-info web service that the update check (zenmeVel.CommonUtils UpdaterInfoWindow through
 // SOAPClients/VersionInfo_Service) asks: a SOAP 1.1 RPC/encoded endpoint on this machine for the
 // operation "urn:zenmevel:versioninfo#versionInfoProcess(uint version)" answering major, minor,
 // build and download_url. It serves the one release given on its command line:

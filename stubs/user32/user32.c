@@ -11,7 +11,7 @@
  *    result is read back as code page 1252, as the managed caller sees it on Windows. The caller's
  *    buffer (a StringBuilder with room for the source text plus one) takes one byte per source
  *    character plus one under Mono; converted text longer than that in UTF-8 is cut at a character.
- * Built by 003_zenmeVel/zenmeVel.csproj into build/libuser32.so; src/App.config maps user32.dll to it.
+ * Built by zenmeVel/zenmeVel.csproj into build/libuser32.so; src/App.config maps user32.dll to it.
  */
 #include <stdint.h>
 #include <string.h>
