@@ -129,7 +129,7 @@ namespace zenmeVel.Modules.CSV.DataHandler
 
                     int smallCounter = 0;
 
-                    for (int i = 0; recordsAvailable && i < this.server.Module.MaxCopiedRecords; )
+                    for (int i = 0; recordsAvailable && i < this.server.Module.MaxCopiedRecords; i++)
                     {
                         lock (this.workingLock)
                         {
@@ -138,7 +138,7 @@ namespace zenmeVel.Modules.CSV.DataHandler
                         }
 
                         int smallCacheIndex = 0;
-                        for (int j = 0; j < readDataWhenCacheSizeIs && i < this.server.Module.MaxCopiedRecords; j++)
+                        for (int j = 0; j < readDataWhenCacheSizeIs; j++)
                         {
                             recordsAvailable = csv.ReadNextRecord();
                             if (!recordsAvailable)
@@ -154,7 +154,6 @@ namespace zenmeVel.Modules.CSV.DataHandler
 
                             values[j] = columnArray;
                             smallCacheIndex++;
-                            i++;
                         }
                         if (readDataWhenCacheSizeIs < this.smallCacheSize)
                             readDataWhenCacheSizeIs += 10;
