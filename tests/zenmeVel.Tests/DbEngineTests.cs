@@ -351,6 +351,21 @@ namespace zenmeVel.Tests
         }
 
         [Fact]
+        public void AnIsNullReplacementRuleTestsTheSourceValue()
+        {
+            FieldMapping.ReplacementSource.SingleReplacement isNull = new FieldMapping.ReplacementSource.SingleReplacement { Destination = "none" };
+            isNull.SetNull();
+            isNull.Operator = FieldMapping.ReplacementSource.Operators.IsNull;
+            FieldMapping.ReplacementSource rules = new FieldMapping.ReplacementSource { SourceFieldAsDefault = false };
+            rules.ReplaceAllReplacements(new List<FieldMapping.ReplacementSource.SingleReplacement> { isNull }.AsReadOnly());
+            zenmeVel.dbEngine.CopyProcess.Replacer replacer = new zenmeVel.dbEngine.CopyProcess.Replacer(0, rules, new ConverterProfile(), false);
+            object[] filled = { "x" }, empty = { DBNull.Value };
+            replacer.Replace(ref filled);
+            replacer.Replace(ref empty);
+            Assert.Equal(new object[] { DBNull.Value, "none" }, new[] { filled[0], empty[0] });
+        }
+
+        [Fact]
         public void ACloneOfTheBoolConverterProfileHoldsOnlyTheCopiedPairs()
         {
             BoolConverterProfile bools = new BoolConverterProfile();
@@ -358,6 +373,12 @@ namespace zenmeVel.Tests
             BoolConverterProfile clone = (BoolConverterProfile)bools.Clone();
             Assert.Equal(new[] { "True", "yes" }, clone.GetBoolStringEnumerator().Select(p => p.True));
             Assert.Equal("True", clone.DefaultBoolStringPair.True);
+
+            // Loaded pairs of which none is marked as default take the first as default.
+            XmlDocument doc = new XmlDocument();
+            doc.LoadXml("<bool><boolStrings><pair true='ja' false='nein'/><pair true='yes' false='no'/></boolStrings><defaultValue>True</defaultValue></bool>");
+            bools.LoadXML(doc.DocumentElement);
+            Assert.Equal("ja", bools.DefaultBoolStringPair.True);
         }
     }
 }

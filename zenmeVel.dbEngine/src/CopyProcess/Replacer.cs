@@ -76,6 +76,7 @@ namespace zenmeVel.dbEngine.CopyProcess
             // any slot whose conversion did not produce that type.
             Object[] tmpData = new Object[3];
             tmpData[0] = tmpData[1] = tmpData[2] = data[positionToReplace];
+            Object source = data[positionToReplace];
 
             this.converter.Convert(ref tmpData);
             // Without SourceFieldAsDefault the column becomes DBNull when no rule matches, so
@@ -103,10 +104,10 @@ namespace zenmeVel.dbEngine.CopyProcess
                      if (tmpData[1] is Decimal && CompareIntervall(sr, (decimal)tmpData[1]))
                             data[positionToReplace] = sr.Destination;
                         break;
-                    // This compares the current column value, which may already be DBNull from the
-                    // default above or replaced by an earlier rule, not the original source value.
+                    // Like the other rules, this compares the source value, not the column value
+                    // that the default above or an earlier rule has set.
                     case Profiles.FieldMapping.ReplacementSource.SourceTypes.Null:
-                     if (CompareNull(sr, data[positionToReplace]))
+                     if (CompareNull(sr, source))
                          data[positionToReplace] = sr.Destination;
                         break;
                 }

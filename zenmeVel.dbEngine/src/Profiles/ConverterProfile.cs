@@ -317,7 +317,8 @@ namespace zenmeVel.dbEngine.Profiles
                 return;
             }
             // Existing pairs are dropped; if the XML holds no valid pairs, the list stays empty
-            // and the default pair stays null.
+            // and the default pair stays null. Pairs without one marked as default take the
+            // first pair as default, as the constructor and ReplaceAllBoolStringPairs do.
             boolStrings.Clear();
             defaultValue = true;
             defaultBoolStringPair = null;
@@ -336,6 +337,8 @@ namespace zenmeVel.dbEngine.Profiles
                     }
                 }
             }
+            if (defaultBoolStringPair == null && boolStrings.Count > 0)
+                defaultBoolStringPair = boolStrings[0];
 
             
             XmlNode node2 = element.SelectSingleNode("defaultValue");
