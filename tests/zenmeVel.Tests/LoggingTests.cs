@@ -65,6 +65,22 @@ namespace zenmeVel.Tests
             doc.Load(file);
             Assert.Contains("value <cut> & converted", doc.DocumentElement.InnerText);
             Assert.Contains("boom", doc.DocumentElement.InnerText);
+
+            // On the root logger, a hooked logger's entries nest in a log element of its name.
+            XMLLogWriter rootWriter = new XMLLogWriter(Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml"));
+            Logger copy = new Logger("copy");
+            RootLogger.GetRootLogger().HookInLogger(copy);
+            RootLogger.GetRootLogger().AddWriterToAllLogEvents(rootWriter.Write);
+            try
+            {
+                copy.LogInfo("copied");
+            }
+            finally
+            {
+                RootLogger.GetRootLogger().RemoveWriterFromAllLogEvents(rootWriter.Write);
+            }
+            doc.Load(rootWriter.File);
+            Assert.Equal("copied", doc.SelectSingleNode("/LogFile/log[@name='copy']/entry/description").InnerText);
         }
     }
 }

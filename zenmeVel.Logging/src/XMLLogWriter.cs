@@ -91,9 +91,9 @@ namespace zenmeVel.Logging
                 {
                     if (doc != null && rootNode != null)
                     {
-                        // A message written directly by the root logger, or with no chain left,
-                        // becomes an entry at this level and the whole document is saved.
-                        if (stack.Count == 0 || stack.Peek() == RootLogger.GetRootLogger())
+                        // A message with no chain left becomes an entry at this level and the
+                        // whole document is saved.
+                        if (stack.Count == 0)
                         {
                             XmlElement entryElement = doc.CreateElement("entry");
                             entryElement.SetAttribute("level", level.ToString("g"));
@@ -126,7 +126,13 @@ namespace zenmeVel.Logging
                             // for the child writer.
                             ILoggerInterface node = reversedStack.Pop();
 
-                            if (loggerToXmlNode.ContainsKey(stack.Peek()))
+                            // The root logger gets no log element: its own messages are entries
+                            // at this level, and the loggers it relays from nest below it.
+                            if (node == RootLogger.GetRootLogger())
+                            {
+                                Write(message, exception, level, reversedStack);
+                            }
+                            else if (loggerToXmlNode.ContainsKey(stack.Peek()))
                             {
                                 loggerToXmlNode[stack.Peek()].Write(message, exception, level, reversedStack);
                             }
