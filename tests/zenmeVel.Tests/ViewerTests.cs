@@ -546,6 +546,33 @@ namespace zenmeVel.Tests
             DetailDataPopUpWindow detail = Modal<DetailDataPopUpWindow>(() => MenuItem(CellMenu(Grid, 1, 4), Properties.Resources.Edit).PerformClick());
             Assert.Equal("P005", Ui(() => Find<TextBox>(detail, "fieldDetailsTextBox").Text));
             Ui(detail.Close);
+
+            // Text typed for the number in Age is not written into its cell.
+            DetailDataPopUpWindow age = Modal<DetailDataPopUpWindow>(() => MenuItem(CellMenu(Grid, 2, 4), Properties.Resources.Edit).PerformClick());
+            Ui(() => Find<TextBox>(age, "fieldDetailsTextBox").Text = "25x");
+            Assert.Equal(25, Ui(() => Grid.Rows[4].Cells[2].Value));
+            Ui(age.Close);
+        }
+
+        [Fact]
+        public void TheCellDetailWindowOpensOnTheEmptyBlobCellOfTheNewRow()
+        {
+            Ui(() =>
+            {
+                DataTable files = new DataTable();
+                files.Columns.Add("Data", typeof(byte[]));
+                using (Form form = new Form())
+                {
+                    DataGridView grid = new DataGridView { AutoGenerateColumns = false };
+                    grid.Columns.Add(new DataGridViewLinkColumn { DataPropertyName = "Data" });
+                    form.Controls.Add(grid);
+                    grid.DataSource = files;
+                    form.Show();
+                    using (DetailDataPopUpWindow detail = new DetailDataPopUpWindow(System.Drawing.Point.Empty, grid.Rows[0].Cells[0],
+                        (ModuleInterface.Interfaces.DataObject.Viewer.IBrowseableDataTable)f.Table("dbo.staff")))
+                        Assert.Equal("", Find<TextBox>(detail, "fieldDetailsTextBox").Text);
+                }
+            });
         }
 
         private IModule SqlServer

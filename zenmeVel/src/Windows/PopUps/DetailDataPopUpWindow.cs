@@ -53,13 +53,15 @@ namespace zenmeVel.Windows.PopUps
                         {
                             textValue = Convert.ChangeType(textValue, selectedCell.ValueType);
                         }
+                        selectedCell.Value = textValue;
                     }
                     catch (Exception)
                     {
-                        textValue = textValue.ToString();
+                        // Text that is no value of the column's type is not written to the cell;
+                        // under Mono a bound text cell's type is object, and the table refuses it.
+                        return;
                     }
 
-                    selectedCell.Value = textValue;
                     fieldDetailsTextBox.Tag = textValue;
                 }
             }
@@ -294,14 +296,13 @@ namespace zenmeVel.Windows.PopUps
             {
                 if (columnType == typeof(byte[]))
                 {
-                    if ((value != System.DBNull.Value))
+                    if ((value != System.DBNull.Value) && value != null)
                     {
                         try
                         {
-                            using (var ms = new MemoryStream((byte[])value))
-                            {
-                                fieldDetailsPictureBox.Image = new Bitmap(ms);
-                            }
+                            // The bitmap reads its stream for as long as it lives, so the stream
+                            // is left open.
+                            fieldDetailsPictureBox.Image = new Bitmap(new MemoryStream((byte[])value));
                         }
                         catch
                         {
