@@ -76,7 +76,9 @@ namespace zenmeVel.Tests
             LDSServer[] stores = Stores();
             string source = "source " + Guid.NewGuid(), destination = "destination " + Guid.NewGuid();
             BookmarkManager.GetRoot().AddStoredBookmark(new StoredBookmark(source, stores[0]));
-            BookmarkManager.GetRoot().AddStoredBookmark(new StoredBookmark(destination, stores[1]));
+            // The destination's bookmark lies in a sub folder of the bookmark root.
+            BookmarkFolder team = new BookmarkFolder(BookmarkManager.GetRoot().FullPath + "team " + Guid.NewGuid());
+            team.AddStoredBookmark(new StoredBookmark(destination, stores[1]));
             try
             {
                 using (Host host = new Host())
@@ -98,7 +100,8 @@ namespace zenmeVel.Tests
             finally
             {
                 BookmarkManager.GetRoot().DeleteBookmark(source);
-                BookmarkManager.GetRoot().DeleteBookmark(destination);
+                team.Dispose();
+                Directory.Delete(team.FullPath, true);
             }
         }
 
@@ -301,6 +304,14 @@ namespace zenmeVel.Tests
                 window.Show();
                 Assert.Equal(TableMapping.FieldStatus.Some, window.Save());
                 Assert.Equal(TableMapping.FieldStatus.Some, window.FieldStatus);
+            }
+            // Only the last destination field mapped: the unmapped ones before it still count.
+            job.First().RemoveAllFieldMappings();
+            Set(job.First(), "active_text", new FM.FieldSource("active"));
+            using (CopySingleTableMappingWindow window = new CopySingleTableMappingWindow(job, job.First()))
+            {
+                window.Show();
+                Assert.Equal(TableMapping.FieldStatus.Some, window.Save());
             }
         }
 

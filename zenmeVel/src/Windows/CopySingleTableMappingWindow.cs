@@ -209,7 +209,8 @@ namespace zenmeVel.Windows
                 // Status rules: a mapped row sets AllFields unless HalfFilledFields was already
                 // reached. An unmapped row sets HalfFilledFields only once the status has left
                 // NoFields. HalfFilledFields then stays. Example: rows mapped, unmapped, mapped
-                // give AllFields, HalfFilledFields, HalfFilledFields.
+                // give AllFields, HalfFilledFields, HalfFilledFields. Unmapped rows before the
+                // first mapped one are counted after the loop, as CheckFieldStatus counts them.
                 FieldStatus newFieldStatus = FieldStatus.None;
                 // Field mappings are rebuilt from the row tags, so rows left on no source are
                 // dropped from preferredMapping.
@@ -231,6 +232,9 @@ namespace zenmeVel.Windows
                             newFieldStatus = FieldStatus.Some;
                     }
                 }
+
+                if (newFieldStatus == FieldStatus.All && preferredMapping.GetFieldMappingCount() < fieldMappingGrid.Rows.Count)
+                    newFieldStatus = FieldStatus.Some;
 
                 //return wanted status
                 fieldStatus = newFieldStatus;

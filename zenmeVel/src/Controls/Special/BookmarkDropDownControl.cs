@@ -1,6 +1,7 @@
 #region Using Directives
 
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
@@ -333,6 +334,7 @@ namespace zenmeVel.Controls.Special
         {
             // Remove all old items
             comboBox.Items.Clear();
+            DisposeSubFolders();
 
             // Add placeholder for no bookmark selected
             comboBox.Items.Add(NoBookmarkSelectedTag.GetNoBookmarkSelectedTag());
@@ -417,7 +419,8 @@ namespace zenmeVel.Controls.Special
         /// <param name="depth">Current depth</param>
         private void AddSubFolders(BookmarkFolder folder, int depth)
         {
-            // Only bookmarks directly in the given folder are listed, all at the given depth.
+            // Bookmarks directly in the given folder are listed at the given depth, then each
+            // sub folder with its content one level deeper.
             foreach (StoredBookmark bookmark in folder.GetBookmarkEnumerator())
             {
                 // In export mode, bookmarks whose server belongs to a FileModule are left out.
@@ -431,6 +434,31 @@ namespace zenmeVel.Controls.Special
 
                 comboBox.Items.Add(new BookmarkTag(bookmark, depth));
             }
+
+            foreach (string path in System.IO.Directory.GetDirectories(folder.FullPath))
+            {
+                BookmarkFolder subFolder = new BookmarkFolder(path);
+                subFolders.Add(subFolder);
+                comboBox.Items.Add(new BookmarkFolderTag(subFolder, depth));
+                AddEventsToFolder(subFolder);
+                AddSubFolders(subFolder, depth + 1);
+            }
+        }
+
+        /// <summary>
+        /// The sub folders of the list, whose watchers are stopped when the list is built again
+        /// or disposed.
+        /// </summary>
+        private List<BookmarkFolder> subFolders = new List<BookmarkFolder>();
+
+        private void DisposeSubFolders()
+        {
+            foreach (BookmarkFolder subFolder in subFolders)
+            {
+                subFolder.FolderInvalid -= folder_FolderInvalid;
+                subFolder.Dispose();
+            }
+            subFolders.Clear();
         }
 
         #endregion
@@ -706,6 +734,7 @@ namespace zenmeVel.Controls.Special
             if (disposing)
             {
                 BookmarkManager.GetRoot().FolderInvalid -= folder_FolderInvalid;
+                DisposeSubFolders();
             }
             base.Dispose(disposing);
         }
